@@ -63,12 +63,21 @@ namespace MXreport.SchedulerService
         #endregion
 
         /// <summary>
+        /// The scheduler configuration file this service reads
+        /// </summary>
+        private readonly string configFile;
+
+        /// <summary>
         /// Constructor
         /// </summary>
-        internal SchedulerServiceCore()
+        /// <param name="configFile">Scheduler configuration file; GlobalConstants.SchedulerConfig when null</param>
+        internal SchedulerServiceCore(string configFile = null)
         {
-            Logger.Info("Reading config file from: " + GlobalConstants.SchedulerConfig);
-            config = SchedulerConfig.CreateFromFile(GlobalConstants.SchedulerConfig, TimeZoneInfo.Local);
+            this.configFile = configFile ?? GlobalConstants.SchedulerConfig;
+            Logger.Info("Reading config file from: " + this.configFile);
+            // A missing file is created by CreateFromFile, which needs its folder.
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(this.configFile));
+            config = SchedulerConfig.CreateFromFile(this.configFile, TimeZoneInfo.Local, null);
             
             //checking if service is paused
             isPaused = GetPauseStatus();
@@ -139,7 +148,7 @@ namespace MXreport.SchedulerService
                 case ServiceCommand.Unknown:
                     ClientLog("Error: unknown command recieved from client", ServiceLogSeverity.Error);
                     break;
-                case ServiceCommand.Execute:
+                case ServiceCommand.RunTask:
                     // Lookup is by exact task name taken from the message text. A match is queued
                     // with the current time.
                     Task task = config.Tasks.FirstOrDefault(x => x.Name == msg.Text);
@@ -148,8 +157,8 @@ namespace MXreport.SchedulerService
                     else
                         ClientLog("Task: [" + msg.Text + "] not found");
                     break;
-                case ServiceCommand.Version:
-                    Reply(msg.Id, ServiceCommand.Version, GetServiceVersion());
+                case ServiceCommand.GetServiceVersion:
+                    Reply(msg.Id, ServiceCommand.GetServiceVersion, GetServiceVersion());
                     break;
                 case ServiceCommand.UpdateConfig:
                     try
@@ -163,7 +172,7 @@ namespace MXreport.SchedulerService
                         Logger.Error("Failed to parse config: " + msg.Text + Environment.NewLine + ex.Message);
                     }
                     break;
-                case ServiceCommand.PauseStatus:
+                case ServiceCommand.IsPaused:
                     SendPauseStatusToClient(msg.Id, client);
                     break;
                 case ServiceCommand.Pause:
@@ -179,18 +188,15 @@ namespace MXreport.SchedulerService
                     // reported here on resume.
                     ClientLogNextTaskExecutionTime();
                     break;
-                case ServiceCommand.GetLog:
-                    System.Xml.Linq.XElement xml = new System.Xml.Linq.XElement(ServiceCommand.LogData.ToString());
+                case ServiceCommand.GetLogHistory:
+                    System.Xml.Linq.XElement xml = new System.Xml.Linq.XElement(ServiceCommand.LogHistoryResp.ToString());
                     // Replies with whatever the ring buffer holds, at most 200 entries, oldest
                     // first as the buffer enumerates.
                     foreach (ServiceLogEntry entry in log) xml.Add(entry.ToXElement());
-                    Reply(msg.Id, ServiceCommand.LogData, xml.ToString(System.Xml.Linq.SaveOptions.DisableFormatting), client);
+                    Reply(msg.Id, ServiceCommand.LogHistoryResp, xml.ToString(System.Xml.Linq.SaveOptions.DisableFormatting), client);
                     break;
-                case ServiceCommand.Invalid:
-                    Reply(msg.Id, ServiceCommand.Invalid, string.Empty, client);
-                    break;
-                case ServiceCommand.LogEntry:
-                case ServiceCommand.LogData:
+                case ServiceCommand.LogEntryAdded:
+                case ServiceCommand.LogHistoryResp:
                 default:
                     break;
             }
@@ -213,7 +219,7 @@ namespace MXreport.SchedulerService
         private void SendPauseStatusToClient(int id, PipeServer.Client client)
         {
             // The registry value is sent, not the cached isPaused flag.
-            Reply(id, ServiceCommand.PauseStatus, GetPauseStatus() ? "1" : "0", client);
+            Reply(id, ServiceCommand.IsPaused, GetPauseStatus() ? "1" : "0", client);
         }
 
         /// <summary>
@@ -305,7 +311,7 @@ namespace MXreport.SchedulerService
         {
             // If parsing throws, the caller catches it. The old config and timer then stay in
             // place.
-            config = SchedulerConfig.CreateFromFile(GlobalConstants.SchedulerConfig, TimeZoneInfo.Local);
+            config = SchedulerConfig.CreateFromFile(configFile, TimeZoneInfo.Local, null);
             // Starting the search one second ahead skips an occurrence at the current instant.
             SetExecutionTimer(DateTime.Now.AddSeconds(1));
         }
@@ -349,9 +355,9 @@ namespace MXreport.SchedulerService
             // AutoReset never repeats it.
             tmr = new System.Timers.Timer();
             // System.Timers.Timer accepts only intervals above zero and at most Int32.MaxValue
-            // milliseconds (about 24.8 days). So firstExecTime must lie after now and within that
-            // span.
-            tmr.Interval = (firstExecTime - DateTime.Now).TotalMilliseconds;
+            // milliseconds (about 24.8 days), so the wait is kept within that span. A later
+            // firstExecTime (a monthly task) wakes the timer early and tmr_Elapsed waits on.
+            tmr.Interval = Math.Min(Math.Max((firstExecTime - DateTime.Now).TotalMilliseconds, 1), int.MaxValue);
             tmr.Elapsed += new System.Timers.ElapsedEventHandler(tmr_Elapsed);
             tmr.Enabled = true;
             Logger.Info(string.Format("Next task will be executed in {0}ms, at {1}", tmr.Interval, firstExecTime.ToString()));
@@ -380,6 +386,13 @@ namespace MXreport.SchedulerService
         {
             Logger.Info("Time to execute something!");
             (sender as System.Timers.Timer).Enabled = false;
+
+            // Woken before firstExecTime by the capped interval: wait on for the same time.
+            if (DateTime.Now < firstExecTime)
+            {
+                SetExecutionTimer(firstExecTime);
+                return;
+            }
 
             // While paused nothing is enqueued, but the timer is still re-armed below. Times that
             // fall due during a pause are skipped, not caught up after Continue.
@@ -445,7 +458,7 @@ namespace MXreport.SchedulerService
                 {
                     ServiceLogEntry entry = new ServiceLogEntry(message, severity);
                     Logger.Info(entry.ToXmlString().ToString());
-                    ServiceMessage msg = new ServiceMessage(ServiceCommand.LogEntry, entry.ToXmlString());
+                    ServiceMessage msg = new ServiceMessage(ServiceCommand.LogEntryAdded, entry.ToXmlString());
                     // Log entries go out with Id 0, not a request id.
                     msg.Id = 0;
                     string data = msg.ToXmlString();

@@ -42,7 +42,6 @@ namespace MXreport.SchedulerService
                 var templateFileName = report.ReportPath;
                 if (string.IsNullOrEmpty(templateFileName))
                 {
-                    int? id = report.ReportId;
                     templateFileName = ReportDb.GetPathById_(report.ReportId);
                 }
                 // Skipped when neither the stored path nor the id lookup yields a path; other
@@ -64,12 +63,12 @@ namespace MXreport.SchedulerService
 
                 // Temporary output goes under a subfolder named after the service assembly,
                 // created on first use.
-                string tmpFolder = GlobalConstants.ApplicationDataPath + "Generated-Reports\\" + Path.GetFileNameWithoutExtension(assembly.Location) + "\\";
+                string tmpFolder = Path.Combine(GlobalConstants.ApplicationDataPath, "Generated-Reports", Path.GetFileNameWithoutExtension(assembly.Location));
                 if (!Directory.Exists(tmpFolder))
                 {
                     Directory.CreateDirectory(tmpFolder);
                 }
-                tmpFolder += Path.GetFileNameWithoutExtension(templateFileName);
+                tmpFolder = Path.Combine(tmpFolder, Path.GetFileNameWithoutExtension(templateFileName));
                 // The template name plus a timestamp keeps separate runs of the same template
                 // apart.
                 tmpFolder = tmpFolder + " - " + DateTime.Now.ToString(@"yyyy-MM-dd at hh mm ss");
@@ -87,7 +86,7 @@ namespace MXreport.SchedulerService
                 sb.Append(" --globaldatefilter:" + item.Task.ReportDateFilter.ToString());
 
                 MXreportErrorCode result = RunMXreportNewInstance(sb.ToString());
-                if (result == MXreportErrorCode.NoError)
+                if (result == MXreportErrorCode.Success)
                 {
                     Log(task, string.Format("Report '{0}' was successfully generated", Path.GetFileNameWithoutExtension(templateFileName)), ServiceLogSeverity.Info);
                 }
@@ -165,7 +164,7 @@ namespace MXreport.SchedulerService
 
 
             sw.Stop();
-            Log(task, string.Format("finished ({0})", sw.Elapsed.ToString(@"hh':'mm':'ss")), ServiceLogSeverity.Success);
+            Log(task, string.Format("finished ({0})", sw.Elapsed.ToString(@"hh':'mm':'ss")), ServiceLogSeverity.Finish);
         }
 
         public delegate void LogEntryHandler(string message, ServiceLogSeverity severity);
@@ -286,7 +285,7 @@ namespace MXreport.SchedulerService
                 // File.Copy is called without overwrite, so an existing file of the same name
                 // throws. The exception leaves DeliverFiles and skips the FTP, network folder and
                 // e-mail steps that follow.
-                File.Copy(filename, task.LocalStoragePath + "\\" + Path.GetFileName(filename));
+                File.Copy(filename, Path.Combine(task.LocalStoragePath, Path.GetFileName(filename)));
             }
             Log(task, string.Format("Report(s) were copied to: {1}", task.Name, task.LocalStoragePath), ServiceLogSeverity.Info);
         }
@@ -334,7 +333,7 @@ namespace MXreport.SchedulerService
             {
                 foreach (string filename in outputFiles)
                 {
-                    File.Copy(filename, task.NetworkFolder.Path + "\\" + Path.GetFileName(filename));
+                    File.Copy(filename, Path.Combine(task.NetworkFolder.Path, Path.GetFileName(filename)));
                 }
 
                 Log(task, "Report(s) were copied to: " + task.NetworkFolder.Path, ServiceLogSeverity.Info);
@@ -349,7 +348,7 @@ namespace MXreport.SchedulerService
         internal MXreportErrorCode RunMXreportNewInstance(string arguments)
         {
             ProcessStartInfo pi = new ProcessStartInfo();
-            pi.FileName = Path.GetDirectoryName(assembly.Location) + "\\MXreport.exe";
+            pi.FileName = Path.Combine(Path.GetDirectoryName(assembly.Location), "MXreport.exe");
             pi.CreateNoWindow = true;
             pi.Arguments = arguments;
 
@@ -359,12 +358,14 @@ namespace MXreport.SchedulerService
 
             Logger.Info("Waiting for input idle...");
 
-            // Give the new process one minute to idle (so we know the main window is up)
-            if (!process.WaitForInputIdle((int)TimeSpan.FromMinutes(1.0).TotalMilliseconds))
+            // Give the new process one minute to idle (so we know the main window is up). Only
+            // Windows has input idle; elsewhere WaitForInputIdle fails at once, so it is skipped.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT &&
+                !process.WaitForInputIdle((int)TimeSpan.FromMinutes(1.0).TotalMilliseconds))
             {
                 Logger.Error("WaitForInputIdle : failed");
                 process.Kill();
-                return MXreportErrorCode.TimeoutExceeded;
+                return MXreportErrorCode.InputIdleTimeout;
             }
 
             Logger.Info("Waiting for process...");
@@ -374,25 +375,25 @@ namespace MXreport.SchedulerService
             {
                 Logger.Error("WaitForExit : failed");
                 process.Kill();
-                return MXreportErrorCode.TimedOut;
+                return MXreportErrorCode.MXreportProcessTimeout;
             }
 
             Logger.Info("Process completed");
 
             Array values = Enum.GetValues(typeof(MXreportErrorCode));
             // An exit code from 0 up to the value of the last member from Enum.GetValues is cast
-            // to the enum. Anything else, such as -1, becomes UnknownError.
+            // to the enum. Anything else, such as -1, becomes UnspecifiedError.
             return process.ExitCode >= 0 && process.ExitCode <= (int)values.GetValue(values.Length - 1) ?
                             (MXreportErrorCode)process.ExitCode :
-                            MXreportErrorCode.UnknownError;
+                            MXreportErrorCode.UnspecifiedError;
         }
 
         private string GetConnectionArguments(MXConnection connection)
         {
-            Logger.Info(connection.ToStringExt());
-
             if (connection == null)
                 throw new TaskExecutionException("Connection was not set");
+
+            Logger.Info(connection.ToStringExt());
 
             if (string.IsNullOrEmpty(connection.MXAddress))
                 throw new TaskExecutionException("MX address not set for");

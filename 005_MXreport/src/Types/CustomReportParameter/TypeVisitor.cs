@@ -46,14 +46,12 @@ namespace MXreport.Types.CustomReportParameter
 
         public void Visit(PresencesParameter arg)
         {
-            // Both presence kinds report "Presences", which is not either factory type name, so
-            // this Type cannot be fed back to the factory.
-            Type = "Presences";
+            Type = ParameterFactory.Constants.PresencesList.Type;
         }
 
         public void Visit(PresencesAgtParameter arg)
         {
-            Type = "Presences";
+            Type = ParameterFactory.Constants.PresencesAgtList.Type;
         }
     }
 }
