@@ -7,7 +7,6 @@ using System.Text;
 using MXreport.Types;
 using MXreport.Types.CustomReportParameter;
 using MXreport.Types.CustomReportXmlElements;
-using MXreport.Types.Connection;
 using MXreport.UI.TemplateElements;
 
 using FastReport;

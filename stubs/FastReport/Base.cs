@@ -176,14 +176,6 @@ namespace FastReport
     {
         bool landscape;
 
-        /// <summary>Paper size and margins in millimetres.</summary>
-        public float PaperWidth { get; set; } = 210;
-        public float PaperHeight { get; set; } = 297;
-        public float LeftMargin { get; set; } = 10;
-        public float RightMargin { get; set; } = 10;
-        public float TopMargin { get; set; } = 10;
-        public float BottomMargin { get; set; } = 10;
-
         /// <summary>Turning the page swaps paper width and height.</summary>
         public bool Landscape
         {
@@ -195,6 +187,14 @@ namespace FastReport
                 landscape = value;
             }
         }
+
+        /// <summary>Paper size and margins in millimetres.</summary>
+        public float PaperWidth { get; set; } = 210;
+        public float PaperHeight { get; set; } = 297;
+        public float LeftMargin { get; set; } = 10;
+        public float RightMargin { get; set; } = 10;
+        public float TopMargin { get; set; } = 10;
+        public float BottomMargin { get; set; } = 10;
 
         /// <summary>When handled, the page prints what the handler shows through Report.Engine instead of its bands.</summary>
         public event EventHandler ManualBuild;

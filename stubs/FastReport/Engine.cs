@@ -129,7 +129,7 @@ namespace FastReport.Engine
             if (!band.Visible)
                 return;
             bool wasInData = inData;
-            inData |= band is DataBand || band is GroupHeaderBand;
+            inData = !(band is PageHeaderBand || band is PageFooterBand) && (inData || band is DataBand || band is GroupHeaderBand);
             var texts = new List<ReportComponentBase>();
             foreach (ReportComponentBase obj in band.ChildObjects.OfType<ReportComponentBase>().Where(o => o.Visible && !(o is BandBase)).OrderBy(o => o.Top))
                 if (obj is TableObject table)
@@ -152,10 +152,12 @@ namespace FastReport.Engine
         }
 
         /// <summary>Prints a result table: rows of height 0 are hidden, as are columns of width 0; a cell spanning
-        /// several columns/rows prints in its first visible column and blanks the cells it covers.</summary>
+        /// several columns/rows prints in its first visible column and blanks the cells it covers. The first
+        /// FixedRows rows are printed again on each new page the table runs onto.</summary>
         void ShowTable(TableResult table)
         {
             var covered = new HashSet<long>();
+            var header = new List<PreparedRow>();
             bool[] visible = table.Columns.Select(c => c.Width > 0).ToArray();
             for (int r = 0; r < table.RowCount; r++)
             {
@@ -174,7 +176,16 @@ namespace FastReport.Engine
                         cells[target] = string.Join("\n", new[] { cell.Text }.Concat(cell.ChildObjects.OfType<MSChartObject>().Select(ch => ch.Text)).Where(s => !string.IsNullOrEmpty(s)));
                 }
                 if (row.Height > 0)
+                {
+                    if (r >= table.FixedRows && header.Count > 0 && curY > 0 && row.Height > FreeSpace)
+                    {
+                        StartNewPage();
+                        header.ForEach(h => AddRow(h.Cells, h.Height, null));
+                    }
                     AddRow(cells.Where((s, i) => visible[i]).Select(s => s ?? "").ToArray(), row.Height, null);
+                    if (r < table.FixedRows)
+                        header.Add(Pages.Last().Rows.Last());
+                }
                 if (row.PageBreak)
                     StartNewPage();
             }

@@ -159,7 +159,7 @@ namespace FastReport.Table
         /// <summary>Builds ResultTable: runs ManualBuild (or prints all rows), then BeforePrint, then sizes it.</summary>
         internal TableResult Build()
         {
-            ResultTable = new TableResult();
+            ResultTable = new TableResult { FixedRows = FixedRows };
             rowsFirst = null;
             ResultTable.Parent = Parent;
             if (ManualBuild != null)
