@@ -99,7 +99,7 @@ namespace Cyronex.FRUtils
         /// <param name="parent">Parent object - usually a report tree node</param>
         /// <param name="name">Name of the new data band</param>
         /// <returns></returns>
-        public static DataBand NewDataBand(Report report, IParent parent, string name="")
+        public static DataBand NewDataBand(this Report report, IParent parent, string name="")
         {
             // Create top-level data band
             DataBand masterBand = new DataBand { Name = name };

@@ -19,7 +19,6 @@ using MXreport.InternalClasses;
 using MXreport.Controls;
 using System.Text.RegularExpressions;
 using Cyronex.Utils.Logger;
-using MXreport.Charts;
 using Cyronex.Utils;
 using MXreport.Scheduler;
 using MXreport.ReportDataView;
@@ -27,7 +26,7 @@ using Cyronex.UI.Tree;
 using MXreport.ReportEngines.CDR;
 using MXreport.ReportEngines;
 using Cyronex.UI.Docking;
-using MXreport.Controls.ConditionValueEditors;
+using Cyronex.UI.Dialogs;
 using MXreport.ValueEditors;
 
 namespace MXreport
@@ -1344,16 +1343,16 @@ namespace MXreport
         #region Report Output
         void SetReportOutputToUI()
         {
-            chbDetailsCollapsed.Checked = (Template.ReportViews & ReportView.DetailsCollapsed) > 0;
-            chbDetailsExpanded.Checked = (Template.ReportViews & ReportView.DetailsExtended) > 0;
+            chbDetailsCollapsed.Checked = (Template.ReportViews & ReportView.DetailCollapsed) > 0;
+            chbDetailsExpanded.Checked = (Template.ReportViews & ReportView.DetailExpanded) > 0;
             chbSummary.Checked = (Template.ReportViews & ReportView.Summary) > 0;
             chbChart.Checked = (Template.ReportViews & ReportView.Chart) > 0;
         }
         void GetReportOutputFromUI()
         {
             Template.ReportViews =
-                (chbDetailsCollapsed.Checked ? ReportView.DetailsCollapsed : 0) |
-                (chbDetailsExpanded.Checked ? ReportView.DetailsExtended : 0) |
+                (chbDetailsCollapsed.Checked ? ReportView.DetailCollapsed : 0) |
+                (chbDetailsExpanded.Checked ? ReportView.DetailExpanded : 0) |
                 (chbSummary.Checked ? ReportView.Summary : 0) |
                 (chbChart.Checked ? ReportView.Chart : 0);
         }

@@ -2,10 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
+using System.Linq;
 using System.Drawing.Drawing2D;
-using MXreport.EditReport;
 using MXreport.InternalClasses;
-using MXreport.Managers;
 using MXreport.Properties;
 
 using Cyronex.Utils;
@@ -14,7 +13,6 @@ using MXreport.Scheduler;
 using System.Drawing;
 using MXreport.BugReport;
 using Cyronex.Utils.Logger;
-using Cyronex.Utils.Exceptions;
 using MXreport.Types;
 
 namespace MXreport
@@ -232,32 +230,27 @@ namespace MXreport
         private void RefreshTimeZone()
         {
             // Clearing drops the designer items, so only the three entries built below reach the
-            // menu. After each refresh the MX entry is the one checked and shown.
+            // menu. The entry of the stored zone is the one checked and shown.
             cmsTimeZone.Items.Clear();
+            tsddTimeZone.Text = GD.Instance.AppSettings.TimeZone;
 
-            ToolStripMenuItem tsmi = new ToolStripMenuItem();
-            tsmi.Text = string.Format("This MX timezone {0}", GD.Instance.AppSettings.TimeZone);
-            tsmi.Tag = 1;
-            tsmi.Checked = true;
+            AddTimeZoneItem(string.Format("This MX timezone {0}", GD.Instance.ConnectionManager.sManager.TimeZone), 1);
+            AddTimeZoneItem(string.Format("This PC timezone {0}", TimeZoneManager.GetCurrentTimezone()), 2);
+            AddTimeZoneItem("GMT", 3);
+        }
+
+        private void AddTimeZoneItem(string text, int tag)
+        {
+            ToolStripMenuItem tsmi = new ToolStripMenuItem(text);
+            tsmi.Tag = tag;
+            // The zone of an entry is its last word, as timeZoneItem_Click stores it; when the MX
+            // and the PC share the zone, only the first entry is checked.
+            tsmi.Checked = text.Split(' ').Last() == GD.Instance.AppSettings.TimeZone &&
+                !cmsTimeZone.Items.Cast<ToolStripMenuItem>().Any(i => i.Checked);
             tsmi.Click += timeZoneItem_Click;
 
             if (tsmi.Checked)
                 tsddTimeZone.Text = tsmi.Text;
-
-            cmsTimeZone.Items.Add(tsmi);
-
-            tsmi = new ToolStripMenuItem();
-            tsmi.Text = string.Format("This PC timezone {0}", TimeZoneManager.GetCurrentTimezone());
-            tsmi.Tag = 2;
-            tsmi.Checked = false;
-            tsmi.Click += timeZoneItem_Click;
-
-            cmsTimeZone.Items.Add(tsmi);
-
-            tsmi = new ToolStripMenuItem("GMT");
-            tsmi.Tag = 3;
-            tsmi.Checked = false;
-            tsmi.Click += timeZoneItem_Click;
 
             cmsTimeZone.Items.Add(tsmi);
         }

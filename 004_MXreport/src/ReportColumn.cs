@@ -348,7 +348,7 @@ namespace MXreport {
             // default call summary function is used.
             get {
                 if (csf == null)
-                    csf = (xmlCallSummaryFunction == CallSummaryFunctionEnum.Undefined) ?
+                    csf = (xmlCallSummaryFunction == CallSummaryFunctionEnum.None) ?
                         CallSummaryEvalCreator.Create(Element.DefaultCallSummaryFunction) :
                         CallSummaryEvalCreator.Create(xmlCallSummaryFunction);
                 return csf;

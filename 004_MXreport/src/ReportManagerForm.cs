@@ -289,7 +289,7 @@ namespace MXreport
                 selectedNode.Nodes.Add(newNode);
             else
                 tvTemplates.Nodes.Add(newNode);
-            tvTemplates.SelectedNode = tvTemplates.Nodes.NodeByTag(ctf.ReportTemplate);
+            tvTemplates.SelectedNode = newNode;
 
             //show edit form
             EditReportForm edf = new EditReportForm();

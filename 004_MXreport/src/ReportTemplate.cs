@@ -359,7 +359,7 @@ namespace MXreport
             {
                 // Only parameter conditions are touched here; conditions not marked UseAsParameter
                 // keep the values saved in the template.
-                if (dst.Element.IsGlobalDateSpan && globalRelDate != RelativeDate.NoDateFrame)
+                if (dst.Element.IsGlobalDateSpan && globalRelDate != RelativeDate.Unknown)
                 {
                     dst.Operator = dst.Element.Type.Operators.FindByName("relativeDate");
                     dst.Values.Clear();

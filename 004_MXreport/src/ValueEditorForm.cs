@@ -98,7 +98,7 @@ namespace MXreport
 		{
 			foreach (ClausePanel cp in pnlClient.Controls) {
 				if (cp.Clause != clause) {
-					cp.Clause.LogicalOperator = cbMatchRule.SelectedIndex == 0 ? ConditionLogicalOperator.loAnd : ConditionLogicalOperator.loOR;
+					cp.Clause.LogicalOperator = cbMatchRule.SelectedIndex == 0 ? ConditionLogicalOperator.loAND : ConditionLogicalOperator.loOR;
 				}
 				cp.SaveValues();
 			}

@@ -1,4 +1,3 @@
-using MXreport.Types.Responses;
 using System;
 using System.Net;
 using System.Text.RegularExpressions;

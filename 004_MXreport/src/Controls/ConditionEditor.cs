@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MXreport.TemplateElements;
 using MXreport.ValueEditors;
-using MXreport.ValueEditors.Editors;
 using MXreport.Properties;
 using System.Drawing.Drawing2D;
 using Cyronex.Utils;

@@ -253,8 +253,8 @@ namespace MXreport.InternalClasses
 		{
 			Logger.Log();
 
-			string cs = MxConnection.GetMySqlConnectionString(bMx: false, bVerbose: true);
-			string css = MxConnection.GetMySqlConnectionString(bMx: false, bVerbose: false);
+			string cs = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
+			string css = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
 
 			Logger.Info(string.Format("Connecting to database ({0}): {1}", MxConnection.DestinationType, cs));
 
@@ -297,8 +297,8 @@ namespace MXreport.InternalClasses
 		{
 			Logger.Log();
 
-			string cs = MxConnection.GetMySqlConnectionString(bMx: true, bVerbose: true);
-			string css = MxConnection.GetMySqlConnectionString(bMx: true, bVerbose: false);
+			string cs = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: true);
+			string css = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: false);
 
 			Logger.Info(string.Format("Connecting to database (MX): {0}", cs));
 
@@ -342,8 +342,8 @@ namespace MXreport.InternalClasses
 
 			Logger.Info("Connection: " + mxConn.ToStringExt());
 
-			string cs = mxConn.GetMySqlConnectionString(bMx: false, bVerbose: true);
-			string css = mxConn.GetMySqlConnectionString(bMx: false, bVerbose: false);
+			string cs = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
+			string css = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
 
 			Logger.Info(string.Format("Connecting to database ({0}): {1}", mxConn.DestinationType, cs));
 

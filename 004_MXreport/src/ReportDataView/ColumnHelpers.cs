@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Cyronex.UI.Tree;
-using Cyronex.UI.Grid.Designer;
-using Cyronex.UI.Grid.Painters;
-using Cyronex.UI.Grid.Design.Dialogs;
-using Cyronex.UI.Grid;
 using FastReport.Format;
 using System.Drawing;
 using System.Linq;
@@ -197,7 +193,7 @@ namespace MXreport.ReportDataView {
 			columnHelper.AddProperty(typeof(EditTitleProperty));
 			// The display format property is offered only when the element supports at least one
 			// format.
-			if (columnHelper.ReportColumn.Element.SupportedFormats != FormatFlags.Null)
+			if (columnHelper.ReportColumn.Element.SupportedFormats != DisplayFormats.DisplayFormat.None)
 				columnHelper.AddProperty(typeof(DisplayFormatProperty));
 		}
 	}

@@ -80,7 +80,7 @@ namespace MXreport.ReportDataView
 			int height = 0;
 			// Top-docked controls added later sit above earlier ones, so reversing puts the first
 			// type at the top.
-			foreach (Type property in properties.Reverse())
+			foreach (Type property in Enumerable.Reverse(properties))
 			{
 				BaseColumnProperty pr = (BaseColumnProperty)Activator.CreateInstance(property);
 				pr.ReportColumn = ReportColumn;

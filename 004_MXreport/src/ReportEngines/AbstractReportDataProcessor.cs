@@ -1,7 +1,5 @@
 using FastReport;
-using MXreport.DictionaryClasses;
 using MXreport.DisplayFormats;
-using MXreport.ReportEngines.ExportEngines;
 using MXreport.TemplateElements;
 using System;
 using System.Collections.Generic;
@@ -15,7 +13,6 @@ using System.Threading;
 using System.Xml.Linq;
 using Cyronex.FRUtils;
 using Cyronex.Utils.Logger;
-using ConnectionManager = MXreport.DbConnections.ConnectionManager;
 
 namespace MXreport.ReportEngines
 {
@@ -136,7 +133,7 @@ namespace MXreport.ReportEngines
                 if (column == null || el == null)//column was removed manually
                     continue;
                 // Columns with no dictionary and the default format need no display copy.
-                if (el.Type.Dictionary.Count == 0 && column.DisplayFormat == DisplayFormat.Default)
+                if (el.Type.Dictionary.Count == 0 && column.DisplayFormat == DisplayFormat.None)
                     continue;
                 Logger.Info($"Formatting field:  {column.Name}\t Format: {column.DisplayFormat.ToString()}");
                 int index = -1;
@@ -154,7 +151,7 @@ namespace MXreport.ReportEngines
                         row[index] = decodeDictionary && string.IsNullOrEmpty(numberFormat) ? el.Type.Dictionary.Decode(row[i].ToString()) : row[i].ToString();
                     }
                 }
-                else if (column.DisplayFormat != DisplayFormat.Default)
+                else if (column.DisplayFormat != DisplayFormat.None)
                 {
                     foreach (SmartRow row in table.Rows)
                     {

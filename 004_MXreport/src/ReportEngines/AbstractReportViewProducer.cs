@@ -56,6 +56,37 @@ namespace MXreport.ReportEngines
         }
 
         /// <summary>
+        /// Gives the layout's pages the template's orientation, paper and margins (hundredths of an
+        /// inch, pages take millimetres) and shows the page number, print date and report name
+        /// objects as the template asks.
+        /// </summary>
+        protected void AdjustCommonReportSettings()
+        {
+            const float mmPerHundredthInch = 0.254f;
+            foreach (ReportPage page in Report.Pages)
+            {
+                // The paper is set upright, then turned.
+                page.Landscape = false;
+                page.PaperWidth = Template.PaperSize.Width * mmPerHundredthInch;
+                page.PaperHeight = Template.PaperSize.Height * mmPerHundredthInch;
+                page.Landscape = Template.PageOrientation == PageOrientation.Landscape;
+                page.LeftMargin = Template.Margins.Left * mmPerHundredthInch;
+                page.RightMargin = Template.Margins.Right * mmPerHundredthInch;
+                page.TopMargin = Template.Margins.Top * mmPerHundredthInch;
+                page.BottomMargin = Template.Margins.Bottom * mmPerHundredthInch;
+            }
+            if (Report.FindObject("txtPageNumber") is TextObject pageNumber)
+                pageNumber.Visible = Template.ShowPageNumbers;
+            if (Report.FindObject("txtPrintDate") is TextObject printDate)
+                printDate.Visible = Template.ShowPrintDate;
+            if (Report.FindObject("txtReportName") is TextObject reportName)
+            {
+                reportName.Text = Template.Name;
+                reportName.Visible = Template.ShowReportName;
+            }
+        }
+
+        /// <summary>
         /// Shrinks columns of a result table so the table fits the page width, then recalculates
         /// its height for the new widths.
         /// </summary>

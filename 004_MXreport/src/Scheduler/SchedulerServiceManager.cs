@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
 using MXreport.Types;
-using MXreport.Types.WebServices;
 using System.Linq;
 using System.Xml.Linq;
 using System.Threading;
 using System.ServiceProcess;
 using System.Collections.Generic;
 using Cyronex.Utils.Logger;
+using CustomReportParameter = MXreport.Types.CustomReportParameter;
 
 namespace MXreport.Scheduler
 {
@@ -29,7 +29,7 @@ namespace MXreport.Scheduler
         PipeClient client;
         /// <summary>
         /// Starts as paused until the service reports otherwise. It is updated only from a
-        /// GetServicePauseStatus reply, where "1" means paused.
+        /// IsPaused reply, where "1" means paused.
         /// </summary>
         bool servicePaused = true;
         AutoResetEvent syncEvent;
@@ -119,13 +119,10 @@ namespace MXreport.Scheduler
             {
                 switch (msg.Command)
                 {
-                    case ServiceCommand.RunTaskScheduler:
-                    case ServiceCommand.Test:
                     case ServiceCommand.UpdateConfig:
-                    case ServiceCommand.Quit:
                         Logger.Warning("Unexpected scheduler service command: " + msg.Command.ToString());
                         break;
-                    case ServiceCommand.LogEntries:
+                    case ServiceCommand.LogHistoryResp:
                         XElement logEntries = XElement.Parse(msg.Text);
                         foreach (XElement logEntry in logEntries.Elements("logEntry"))
                         {
@@ -133,10 +130,10 @@ namespace MXreport.Scheduler
                             LogEntry(serviceLogEntry);
                         }
                         break;
-                    case ServiceCommand.LogEntry:
+                    case ServiceCommand.LogEntryAdded:
                         LogEntry(ServiceLogEntry.FromXElement(XElement.Parse(msg.Text)));
                         break;
-                    case ServiceCommand.GetServicePauseStatus:
+                    case ServiceCommand.IsPaused:
                         ParseIsPausedMessage(msg.Text);
                         break;
                     default:
@@ -191,10 +188,10 @@ namespace MXreport.Scheduler
             client.Connect();
             if (client.Connected)
             {
-                ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.GetServicePauseStatus));
+                ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.IsPaused));
                 if (msg != null)
                 {
-                    if (msg.Command == ServiceCommand.GetServicePauseStatus)
+                    if (msg.Command == ServiceCommand.IsPaused)
                         ParseIsPausedMessage(msg.Text);
                     else
                         Logger.Warning("unknown response: " + msg.ToXmlString());
@@ -211,7 +208,7 @@ namespace MXreport.Scheduler
                 }
 
 
-                SendServiceCommandAsync(ServiceCommand.GetLog);
+                SendServiceCommandAsync(ServiceCommand.GetLogHistory);
             }
 
             return client.Connected;
@@ -302,11 +299,11 @@ namespace MXreport.Scheduler
         /// </summary>
         internal Boolean Pause()
         {
-            ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.PauseServing));
+            ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.Pause));
             if (msg == null)
                 return false;
 
-            if (msg.Command == ServiceCommand.GetServicePauseStatus)
+            if (msg.Command == ServiceCommand.IsPaused)
                 ParseIsPausedMessage(msg.Text);
 
             return Paused;
@@ -317,11 +314,11 @@ namespace MXreport.Scheduler
         /// </summary>
         internal Boolean Continue()
         {
-            ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.ContinueServing));
+            ServiceMessage msg = SendServiceMessage(new ServiceMessage(ServiceCommand.Continue));
             if (msg == null)
                 return false;
 
-            if (msg.Command == ServiceCommand.GetServicePauseStatus)
+            if (msg.Command == ServiceCommand.IsPaused)
                 ParseIsPausedMessage(msg.Text);
 
             return !Paused;
@@ -570,17 +567,17 @@ namespace MXreport.Scheduler
             switch (dateFilter)
             {
 
-                case RelativeDate.YESTERDAY: return CustomReportParameter.DateInterval.DataYesterday;
-                case RelativeDate.TODAY: return CustomReportParameter.DateInterval.DataToday;
-                case RelativeDate.LAST_MONTH: return CustomReportParameter.DateInterval.DataLastMonth;
-                case RelativeDate.LAST_MONTH_TO_DATE: return CustomReportParameter.DateInterval.DataLastMonthToDate;
-                case RelativeDate.LAST_WEEK: return CustomReportParameter.DateInterval.DataLastWeek;
-                case RelativeDate.LAST_WEEK_TO_DATE: return CustomReportParameter.DateInterval.DataLastWeekToDate;
-                case RelativeDate.MONTH_TO_DATE: return CustomReportParameter.DateInterval.DataMonthToDate;
-                case RelativeDate.THIS_MONTH: return CustomReportParameter.DateInterval.DataThisMonth;
-                case RelativeDate.THIS_WEEK: return CustomReportParameter.DateInterval.DataThisWeek;
-                case RelativeDate.WEEK_TO_DATE: return CustomReportParameter.DateInterval.DataWeekToDate;
-                case RelativeDate.CUSTOM: return CustomReportParameter.DateInterval.DataCustom;
+                case RelativeDate.Today: return CustomReportParameter.DateInterval.Today;
+                case RelativeDate.Yesterday: return CustomReportParameter.DateInterval.Yesterday;
+                case RelativeDate.Last2Days: return CustomReportParameter.DateInterval.Last2Days;
+                case RelativeDate.Last3Days: return CustomReportParameter.DateInterval.Last3Days;
+                case RelativeDate.ThisWeek: return CustomReportParameter.DateInterval.WeekToDate;
+                case RelativeDate.LastWeek: return CustomReportParameter.DateInterval.LastWeek;
+                case RelativeDate.Last7Days: return CustomReportParameter.DateInterval.Last7Days;
+                case RelativeDate.ThisMonth: return CustomReportParameter.DateInterval.MonthToDate;
+                case RelativeDate.LastMonth: return CustomReportParameter.DateInterval.LastMonth;
+                case RelativeDate.ThisYear: return CustomReportParameter.DateInterval.YearToDate;
+                case RelativeDate.LastYear: return CustomReportParameter.DateInterval.LastYear;
             }
             // Any RelativeDate value not mapped above throws, so new enum members must be added
             // here.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Cyronex.Utils;
+using Logger = Cyronex.Utils.Logger;
 using System.Reflection;
 using System.Xml.Serialization;
 

@@ -7,8 +7,7 @@ using System.Text;
 using Cyronex.Utils;
 using System.Xml.Serialization;
 using System.Xml.Linq;
-using Cyronex.Data;
-using Cyronex.Logger;
+using Logger = Cyronex.Utils.Logger;
 using MXreport.ValueEditors;
 using System.Reflection;
 

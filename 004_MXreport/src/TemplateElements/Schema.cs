@@ -1,5 +1,4 @@
 using FastReport.Utils;
-using MXreport.UI;
 using MXreport.TemplateElements;
 using MXreport.Types;
 using MXreport.UI.TemplateElements;

@@ -8,11 +8,7 @@ using System.Xml.Serialization;
 using Cyronex.Utils;
 using Cyronex.ReportBuilder;
 
-using MXreport.Caching;
-using MXreport.SqlGenerators;
-using MXreport.Parsers;
 using MXreport.ValueEditors;
-using MXreport.UI;
 
 namespace MXreport.TemplateElements
 {
@@ -169,5 +165,9 @@ namespace MXreport.TemplateElements
 		Grouping  = 0x0008,
 		/// <summary>Everiwhere</summary>
 		All     = Selection | Condition | Sorting | Grouping,
+		/// <summary>Management lists (taken off elements expanded from another)</summary>
+		Mgmt    = 0x0010,
+		/// <summary>Visual lists (taken off the parent of expanded elements)</summary>
+		Visual  = 0x0020,
 	}
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
-using MXreport.ValueFormatters;
+using static MXreport.ValueEditors.ValueFormatters;
 using Cyronex.Utils;
 
 namespace MXreport.ValueEditors

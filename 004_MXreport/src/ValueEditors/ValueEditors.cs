@@ -3,10 +3,7 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 
-using MXreport.Caching;
-using MXreport.SqlGenerators;
 using MXreport.TemplateElements;
-using MXreport.UI;
 using MXreport.UI.ValueEditors;
 
 namespace MXreport.ValueEditors

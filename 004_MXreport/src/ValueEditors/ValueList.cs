@@ -32,11 +32,11 @@ namespace MXreport.ValueEditors
 
         /// <summary>
         /// True only when the operator has an editor but no value was entered; operators with
-        /// VE.NoEditor are never unspecified even when empty.
+        /// ValueEditorType.None are never unspecified even when empty.
         /// </summary>
         public bool NotSpecified()
         {
-            return clause.Operator.Editor != VE.NoEditor && Count == 0;
+            return clause.Operator.Editor != ValueEditorType.None && Count == 0;
         }
         //-----------------------------------------------------------------------------
 

@@ -1,6 +1,5 @@
 using System;
 using MXreport.ReportDataView;
-using ReportType = MXreport.TemplateElements.ReportType;
 
 namespace MXreport.ReportEngines.CDR {
 	internal class CDRBaseNode : NodeHelper {

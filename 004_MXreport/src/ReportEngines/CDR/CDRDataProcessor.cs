@@ -340,7 +340,7 @@ namespace MXreport.ReportEngines.CDR
             SaveTableForDebug(detail, "cdr-0-finished", null, true);
 
             SmartTable chart = null;
-            if ((Template.ReportViews & ReportEngineViews.Chart) > 0
+            if ((Template.ReportViews & ReportView.Chart) > 0
                 && Template.Chart.Verified())
             {
                 chart = CreateChartSmartTable(masterTable);

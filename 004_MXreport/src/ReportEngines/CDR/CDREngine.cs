@@ -1,6 +1,5 @@
 using System;
 using MXreport.TemplateElements;
-using MXreport.DataCommon;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using Cyronex.ReportBuilder;

@@ -16,7 +16,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using FastReport.Export.Html;
 using System.Data.SqlClient;
 using MXreport.InternalClasses;
-using MXreport.Controllers;
 using MXreport.Types;
 using Cyronex.Utils;
 using Cyronex.Utils.Logger;
@@ -37,7 +36,7 @@ namespace MXreport.ReportEngines.CDR
 
         public override bool CreateReportTemplate()
         {
-            showExpandCheckBoxes = ((int)Template.ReportViews & (int)ReportViewType.Detail) > 0;
+            showExpandCheckBoxes = ((int)Template.ReportViews & (int)ReportView.DetailCollapsed) > 0;
 
             string reportTemplateFile = GlobalConstants.InternalDataPath + "cdr.frx";
 
@@ -63,20 +62,20 @@ namespace MXreport.ReportEngines.CDR
             ReportPage page = (ReportPage) Report.FindObjectRecursively("Page");
 
             // create report table
-            if ((Template.ReportViews & ReportViewType.Master) > 0)
+            if ((Template.ReportViews & ReportView.Summary) > 0)
             {
                 CreateMasterReportTable(Report.NewDataBand(page, "MasterReportTableBand"));
             }
 
             // create chart
-            if ((Template.ReportViews & ReportViewType.Chart) > 0 && Template.Chart.Verified())
+            if ((Template.ReportViews & ReportView.Chart) > 0 && Template.Chart.Verified())
             {
                 CreateChart(Report.NewDataBand(page, "ReportChartBand"));
             }
 
 
             // create Detailed table
-            if ((Template.ReportViews & (ReportViewType.Detail | ReportViewType.MasterDetail)) > 0)
+            if ((Template.ReportViews & (ReportView.DetailCollapsed | ReportView.DetailExpanded)) > 0)
             {
                 CreateDetailReportTable(Report.NewDataBand(page, "DetailReportTableBand"));
             }

@@ -34,7 +34,7 @@ namespace MXreport.ReportEngines.CDR
                 {
                     // Functions of type NONE are never listed, so the user cannot check or uncheck
                     // them here.
-                    if (agf.Type == NAggregateFunction.NONE)
+                    if (agf.Type == AggregateFunctions.None)
                         continue;
                             
                     TreeNode node = new TreeNode(agf.DisplayName);

@@ -18,7 +18,7 @@ namespace MXreport.ReportEngines.ICC {
     /// </summary>
     internal ICCChartOptions ICCChart => Charts.First();
     internal ChartCollection Charts { get; private set; }
-    internal bool ShowChart => ICCChart.Type != MSChartType.None;
+    internal bool ShowChart => ICCChart.Type != ChartType.None;
 
     /// <summary>
     /// Returns false when there is no category, when the column list is empty, or when any column

@@ -187,7 +187,7 @@ namespace MXreport.ReportEngines.ICC
       if ( colSpan > 1 )
         cell.ColSpan = colSpan;
       cell.ApplyStyle(FastReportHelper.StyleByName(style.ToString()));
-      if ( style != ICCReportStyle.TableGroupTitle )
+      if ( style != ICCReportStyle.GroupHeader )
       {
         cell.HorzAlign = HorzAlign.Center;
         cell.VertAlign = VertAlign.Center;
@@ -243,7 +243,7 @@ namespace MXreport.ReportEngines.ICC
 
         // The deepest group level uses the header style. Each level is indented by 10 per level,
         // so level 2 gets a left padding of 20.
-        TableCell DataCell = CreateTableCell(colValueText, 0, 0, (i == Template.GroupedColumns.Count - 1) ? ICCReportStyle.TableHeader : ICCReportStyle.TableGroupTitle, new Padding(i * 10, 0, 0, 0));
+        TableCell DataCell = CreateTableCell(colValueText, 0, 0, (i == Template.GroupedColumns.Count - 1) ? ICCReportStyle.TableHeader : ICCReportStyle.GroupHeader, new Padding(i * 10, 0, 0, 0));
         DataRows[i].AddChild(DataCell);
       }
 
@@ -299,7 +299,7 @@ namespace MXreport.ReportEngines.ICC
             for (int row = 0; row < DataRows.Length; row++)
             {
               // The last data row is the deepest level and uses the total style.
-              TableCell DataCell = CreateTableCell(string.Format("[{0}.{1}]", "icc", col.Extender.HeaderRows.Last().Cells[subCol].DataColumnName), 0, 0, (row == DataRows.Length - 1) ? ICCReportStyle.TableTotal : ICCReportStyle.TableData);
+              TableCell DataCell = CreateTableCell(string.Format("[{0}.{1}]", "icc", col.Extender.HeaderRows.Last().Cells[subCol].DataColumnName), 0, 0, (row == DataRows.Length - 1) ? ICCReportStyle.GroupTotal : ICCReportStyle.DataCell);
               DataCell.Format = col.Extender.HeaderRows.Last().Cells[subCol].Format;
 
               DataRows[row].AddChild(DataCell);
@@ -323,7 +323,7 @@ namespace MXreport.ReportEngines.ICC
         dataValue = String.Format("[{0}.{1}]", "icc", columnAlias);
       for (int i = 0; i < DataRows.Length; i++)
       {
-        TableCell DataCell = CreateTableCell(dataValue, 0, 0, (i == DataRows.Length - 1) ? ICCReportStyle.TableTotal : ICCReportStyle.TableData);
+        TableCell DataCell = CreateTableCell(dataValue, 0, 0, (i == DataRows.Length - 1) ? ICCReportStyle.GroupTotal : ICCReportStyle.DataCell);
         DataRows[i].AddChild(DataCell);
       }
     }

@@ -67,24 +67,24 @@ namespace MXreport.ReportEngines.ICC
 
             foreach (SmartRow row in RawData.Rows)
             {
-                row[ReportColumn.SYS_START_PRESENCE] = ((DateTime)row[ReportColumn.SYS_START_TIME]).Ticks;
-                row[ReportColumn.SYS_END_PRESENCE] = ((DateTime)row[ReportColumn.SYS_END_TIME]).Ticks;
+                row[Constants.PeriodStart] = ((DateTime)row[Constants.StartTime]).Ticks;
+                row[Constants.PeriodEnd] = ((DateTime)row[Constants.EndTime]).Ticks;
             }
         }
 
         private void AddSystemColumns()
         {
-            SafeAddColumnDef(ReportColumn.SYS_PRESENCE, typeof(int));
-            SafeAddColumnDef(ReportColumn.SYS_START_TIME, typeof(DateTime));
-            SafeAddColumnDef(ReportColumn.SYS_END_TIME, typeof(DateTime));
-            SafeAddColumnDef(ReportColumn.SYS_USER_ID, typeof(long));
-            SafeAddColumnDef(ReportColumn.SYS_GROUP_ID, typeof(long));
-            SafeAddColumnDef(ReportColumn.SYS_LEVEL, typeof(long));
-            SafeAddColumnDef(ReportColumn.SYS_VALUE, typeof(int));
-            SafeAddColumnDef(ReportColumn.SYS_START_PRESENCE, typeof(long));
-            SafeAddColumnDef(ReportColumn.SYS_END_PRESENCE, typeof(long));
-            SafeAddColumnDef(ReportColumn.SYS_PURE_AGENT, typeof(int));
-            SafeAddColumnDef(ReportColumn.SYS_DATE, typeof(DateTime));
+            SafeAddColumnDef(Constants.ICC.PresenceBasicType, typeof(int));
+            SafeAddColumnDef(Constants.StartTime, typeof(DateTime));
+            SafeAddColumnDef(Constants.EndTime, typeof(DateTime));
+            SafeAddColumnDef(Constants.ICC.UserId, typeof(long));
+            SafeAddColumnDef(Constants.ICC.GroupId, typeof(long));
+            SafeAddColumnDef(Constants.NestedLevel, typeof(long));
+            SafeAddColumnDef(Constants.Value, typeof(int));
+            SafeAddColumnDef(Constants.PeriodStart, typeof(long));
+            SafeAddColumnDef(Constants.PeriodEnd, typeof(long));
+            SafeAddColumnDef(Constants.ICC.PureAgent, typeof(int));
+            SafeAddColumnDef(Constants.Date, typeof(DateTime));
         }
 
         /// <summary>
@@ -95,8 +95,8 @@ namespace MXreport.ReportEngines.ICC
             Logger.Log();
 
             List<SmartRow> resultRows = CheckIntersectedIntervals(data, new string[] {
-                ReportColumn.SYS_USER_ID,
-                ReportColumn.SYS_GROUP_ID
+                Constants.ICC.UserId,
+                Constants.ICC.GroupId
             });
 
             string[] periodColumns = Template.GroupedColumns.Where(c => c.Element.IsPeriodOfTime).Select(c => c.ColumnAlias).ToArray();
@@ -106,13 +106,13 @@ namespace MXreport.ReportEngines.ICC
             foreach (SmartRow row in resultRows)
             {
                 // End times are inclusive, so one second is added: 10:00:00 to 10:00:59 gives 60.
-                row[ReportColumn.SYS_VALUE] = (int)((DateTime)row[ReportColumn.SYS_END_TIME] - (DateTime)row[ReportColumn.SYS_START_TIME]).TotalSeconds + 1;
+                row[Constants.Value] = (int)((DateTime)row[Constants.EndTime] - (DateTime)row[Constants.StartTime]).TotalSeconds + 1;
 
                 // Period columns take the start of the merged interval so that grouping by period
                 // follows the time slice.
                 foreach (string column in periodColumns)
                 {
-                    row[column] = row[ReportColumn.SYS_START_TIME];
+                    row[column] = row[Constants.StartTime];
                 }
 
                 data.Rows.Add(row);
@@ -130,8 +130,8 @@ namespace MXreport.ReportEngines.ICC
             // ----- pure AGENT presence calc
 
             List<string> columns = Template.GroupedColumns.Where(x => x.Element.Tag != ACDGROUP_TAG).Select(x => x.ColumnAlias).ToList();
-            columns.Add(ReportColumn.SYS_PRESENCE);
-            columns.Add(ReportColumn.SYS_USER_ID);
+            columns.Add(Constants.ICC.PresenceBasicType);
+            columns.Add(Constants.ICC.UserId);
 
             // Presence is part of the key here, so each run holds a single state and no priority
             // subtraction happens in this pass.
@@ -147,8 +147,8 @@ namespace MXreport.ReportEngines.ICC
             {
                 // Marks the row as agent-only and blanks every group value so group rows and agent
                 // rows never share a key.
-                row[ReportColumn.SYS_PURE_AGENT] = 1;
-                row[ReportColumn.SYS_GROUP_ID] = DBNull.Value;
+                row[Constants.ICC.PureAgent] = 1;
+                row[Constants.ICC.GroupId] = DBNull.Value;
 
                 foreach (ReportColumn rc in Template.ColumnsByQuery(QueryIndex))
                 {
@@ -164,7 +164,7 @@ namespace MXreport.ReportEngines.ICC
             // The second pass leaves presence out of the key, so the states of one agent meet and
             // are trimmed by priority.
             columns = Template.GroupedColumns.Where(x => x.Element.Tag != ACDGROUP_TAG).Select(x => x.ColumnAlias).ToList();
-            columns.Add(ReportColumn.SYS_USER_ID);
+            columns.Add(Constants.ICC.UserId);
 
             List<SmartRow> intersectedRows = CheckIntersectedIntervals(forSort, columns.ToArray());
 
@@ -237,7 +237,7 @@ namespace MXreport.ReportEngines.ICC
 
             foreach (SmartRow row in intersectedRows)
             {
-                BasicPresence presence = (BasicPresence)row.AsInt(ReportColumn.SYS_PRESENCE);
+                BasicPresence presence = (BasicPresence)row.AsInt(Constants.ICC.PresenceBasicType);
                 IntervalCollection intervals;
 
                 if (!presences.TryGetValue(presence, out intervals))
@@ -246,7 +246,7 @@ namespace MXreport.ReportEngines.ICC
                     presences.Add(presence, intervals);
                 }
 
-                intervals.Add(new Interval(row.AsLong(ReportColumn.SYS_START_PRESENCE), row.AsLong(ReportColumn.SYS_END_PRESENCE)));
+                intervals.Add(new Interval(row.AsLong(Constants.PeriodStart), row.AsLong(Constants.PeriodEnd)));
             }
 
             foreach (KeyValuePair<BasicPresence, IntervalCollection> kv in presences)
@@ -282,17 +282,17 @@ namespace MXreport.ReportEngines.ICC
                     // exact. Other columns take the first row's value.
                     SmartRow newRow = new SmartRow(prototype.Table);
 
-                    newRow[ReportColumn.SYS_PRESENCE] = (int)buf.Key;
-                    newRow[ReportColumn.SYS_START_TIME] = new DateTime(interval.start);
-                    newRow[ReportColumn.SYS_END_TIME] = new DateTime(interval.end);
-                    newRow[ReportColumn.SYS_USER_ID] = prototype[ReportColumn.SYS_USER_ID];
-                    newRow[ReportColumn.SYS_GROUP_ID] = prototype[ReportColumn.SYS_GROUP_ID];
-                    newRow[ReportColumn.SYS_LEVEL] = 0;
+                    newRow[Constants.ICC.PresenceBasicType] = (int)buf.Key;
+                    newRow[Constants.StartTime] = new DateTime(interval.start);
+                    newRow[Constants.EndTime] = new DateTime(interval.end);
+                    newRow[Constants.ICC.UserId] = prototype[Constants.ICC.UserId];
+                    newRow[Constants.ICC.GroupId] = prototype[Constants.ICC.GroupId];
+                    newRow[Constants.NestedLevel] = 0;
                     // Whole seconds, inclusive: an interval of 59.5 s gives 59 + 1 = 60.
-                    newRow[ReportColumn.SYS_VALUE] = (interval.end - interval.start) / TimeSpan.TicksPerSecond + 1;
-                    newRow[ReportColumn.SYS_START_PRESENCE] = interval.start;
-                    newRow[ReportColumn.SYS_END_PRESENCE] = interval.end;
-                    newRow[ReportColumn.SYS_PURE_AGENT] = prototype[ReportColumn.SYS_PURE_AGENT];
+                    newRow[Constants.Value] = (interval.end - interval.start) / TimeSpan.TicksPerSecond + 1;
+                    newRow[Constants.PeriodStart] = interval.start;
+                    newRow[Constants.PeriodEnd] = interval.end;
+                    newRow[Constants.ICC.PureAgent] = prototype[Constants.ICC.PureAgent];
 
                     foreach (ReportColumn col in Template.ColumnsByQuery(QueryIndex))
                     {
@@ -316,26 +316,26 @@ namespace MXreport.ReportEngines.ICC
             // and agent is known. But agent can be unknown when he's not in user list, so that talk time is ignored.
 
             IEnumerable<SmartRow> rows = DataProcessor.Queries[0].RawData.Rows.Where<SmartRow>(
-                r => r.AsInt(ReportColumn.SYS_TALK_TIME) > 0 && !r.IsNull(ReportColumn.SYS_USER_ID));
+                r => r.AsInt(Constants.ICC.TalkTime) > 0 && !r.IsNull(Constants.ICC.UserId));
 
             foreach (SmartRow row in rows)
             {
                 // Rows with no group or group -1 add no on-call time.
-                if (!row.IsNull(ReportColumn.SYS_GROUP_ID) && row.AsInt(ReportColumn.SYS_GROUP_ID) != -1)
+                if (!row.IsNull(Constants.ICC.GroupId) && row.AsInt(Constants.ICC.GroupId) != -1)
                 {
                     SmartRow insertedRow = RawData.NewRow();
-                    DateTime connectTime = (DateTime)row[ReportColumn.SYS_CONNECT_TIME];
+                    DateTime connectTime = (DateTime)row[Constants.ConnectTime];
                     // The end is made inclusive to match the presence rows: a talk time of 60 s
                     // ends 59 s after connect and later counts as 60.
-                    DateTime disconnectTime = connectTime.AddSeconds(row.AsInt(ReportColumn.SYS_TALK_TIME) - 1);
+                    DateTime disconnectTime = connectTime.AddSeconds(row.AsInt(Constants.ICC.TalkTime) - 1);
 
-                    insertedRow[ReportColumn.SYS_PRESENCE] = (int)BasicPresence.OnCall;
-                    insertedRow[ReportColumn.SYS_USER_ID] = row[ReportColumn.SYS_USER_ID];
-                    insertedRow[ReportColumn.SYS_GROUP_ID] = row[ReportColumn.SYS_GROUP_ID];
-                    insertedRow[ReportColumn.SYS_START_TIME] = connectTime;
-                    insertedRow[ReportColumn.SYS_END_TIME] = disconnectTime;
-                    insertedRow[ReportColumn.SYS_START_PRESENCE] = connectTime.Ticks;
-                    insertedRow[ReportColumn.SYS_END_PRESENCE] = disconnectTime.Ticks;
+                    insertedRow[Constants.ICC.PresenceBasicType] = (int)BasicPresence.OnCall;
+                    insertedRow[Constants.ICC.UserId] = row[Constants.ICC.UserId];
+                    insertedRow[Constants.ICC.GroupId] = row[Constants.ICC.GroupId];
+                    insertedRow[Constants.StartTime] = connectTime;
+                    insertedRow[Constants.EndTime] = disconnectTime;
+                    insertedRow[Constants.PeriodStart] = connectTime.Ticks;
+                    insertedRow[Constants.PeriodEnd] = disconnectTime.Ticks;
 
                     // The grouped columns must also exist in the query 0 data.
                     foreach (ReportColumn column in Template.GroupedColumns)
@@ -356,15 +356,15 @@ namespace MXreport.ReportEngines.ICC
             // we have to add rows where is no data for a users
             // duration is viewing_period - total_duration_of_the_all_available_presence_for_that_day
             List<string> columns = Template.GroupedColumns.Select(x => x.ColumnAlias).ToList();
-            columns.Add(ReportColumn.SYS_DATE);
-            columns.Add(ReportColumn.SYS_GROUP_ID);
-            columns.Add(ReportColumn.SYS_USER_ID);
-            columns.Add(ReportColumn.SYS_PURE_AGENT);
+            columns.Add(Constants.Date);
+            columns.Add(Constants.ICC.GroupId);
+            columns.Add(Constants.ICC.UserId);
+            columns.Add(Constants.ICC.PureAgent);
 
             // The date is part of the key, so offline time is counted per agent per day.
             foreach (SmartRow row in data.Rows)
             {
-                row[ReportColumn.SYS_DATE] = ((DateTime)row[ReportColumn.SYS_START_TIME]).Date;
+                row[Constants.Date] = ((DateTime)row[Constants.StartTime]).Date;
             }
 
             string[] allColumns = columns.ToArray();
@@ -402,9 +402,9 @@ namespace MXreport.ReportEngines.ICC
 
                 // OnCall overlaps the other states, so counting it would count the same time
                 // twice.
-                if (row.AsInt(ReportColumn.SYS_PRESENCE) != (int)BasicPresence.OnCall)
+                if (row.AsInt(Constants.ICC.PresenceBasicType) != (int)BasicPresence.OnCall)
                 {
-                    totalLoggedIn += row.AsInt(ReportColumn.SYS_VALUE);
+                    totalLoggedIn += row.AsInt(Constants.Value);
                 }
 
                 for (int colIndex = 0; colIndex < allColumns.Length; colIndex++)
@@ -436,8 +436,8 @@ namespace MXreport.ReportEngines.ICC
                 newRow[columns[colIndex]] = lastValues[colIndex];
             }
 
-            newRow[ReportColumn.SYS_VALUE] = available;
-            newRow[ReportColumn.SYS_PRESENCE] = (int)BasicPresence.Offline;
+            newRow[Constants.Value] = available;
+            newRow[Constants.ICC.PresenceBasicType] = (int)BasicPresence.LoggedOut;
 
             // The offline row goes one place before the last row of the run that just ended, so it
             // stays inside that run.

@@ -10,7 +10,6 @@ using MXreport.InternalClasses;
 using MXreport.TemplateElements;
 using MXreport.Types;
 using MXreport.Types.CustomReportParameter;
-using MXreport.UI.Forms;
 using MXreport.ValueEditors;
 using Cyronex.ReportBuilder.UI;
 using Cyronex.UI.Preview;
@@ -92,7 +91,7 @@ namespace MXreport.Scheduler.Forms
 
                 // Setting SelectedItem here raises cbTriggerPeriodicity_SelectedIndexChanged while
                 // silentMode is still 0. That lays out the day panel and sets Modified.
-                cbTriggerPeriodicity.SelectedItem = TriggerPeriodicity.OnceADay.GetDescription();
+                cbTriggerPeriodicity.SelectedItem = TriggerPeriodicity.Daily.GetDescription();
             }
             finally
             {
@@ -121,7 +120,7 @@ namespace MXreport.Scheduler.Forms
           
             switch (GetPeriodicity())
             {
-                case TriggerPeriodicity.OnceADay:
+                case TriggerPeriodicity.Daily:
                     {
                         // Daily: a run before noon reports today and any later run reports
                         // yesterday. For example, 08:30 gives Today and the designer default of
@@ -129,7 +128,7 @@ namespace MXreport.Scheduler.Forms
                         date = dtmTriggerTime.Value.TimeOfDay.Hours < 12 ? RelativeDate.Today : RelativeDate.Yesterday;
                         break;
                     }
-                case TriggerPeriodicity.OnceAWeek:
+                case TriggerPeriodicity.Weekly:
                     {
                         // Weekly: Monday to Thursday report the previous week, Friday to Sunday
                         // the current one. The default of Friday gives ThisWeek.
@@ -147,7 +146,7 @@ namespace MXreport.Scheduler.Forms
                         }
                         break;
                     }
-                case TriggerPeriodicity.OnceAMonth:
+                case TriggerPeriodicity.Monthly:
                     {
                         // Monthly: items 0-22 give ThisMonth and index 23 onwards gives LastMonth.
                         // For example, index 5 gives ThisMonth and index 31 gives LastMonth.
@@ -190,20 +189,20 @@ namespace MXreport.Scheduler.Forms
         {
             switch (GetPeriodicity())
             {
-                case TriggerPeriodicity.OnceADay:
+                case TriggerPeriodicity.Daily:
                     cbTriggerDay.Items.Clear();
                     pnlTriggerDate.Visible = false;
                     // With the date panel hidden, the time panel sits directly after the
                     // periodicity panel.
                     pnlTriggerTime.Location = new Point(pnlTriggerPeriodicity.Width + 1, pnlTriggerTime.Location.Y);
                     break;
-                case TriggerPeriodicity.OnceAWeek:
+                case TriggerPeriodicity.Weekly:
                     FillDaysOfWeek();
                     // Friday is the default weekly day, which selects ThisWeek.
                     cbTriggerDay.SelectedItem = DayOfWeek.Friday;
                     pnlTriggerDate.Visible = true;
                     break;
-                case TriggerPeriodicity.OnceAMonth:
+                case TriggerPeriodicity.Monthly:
                     FillDaysOfMonth();
                     // Selects index 31, which is past the 31st day, so DayOfMonth must have at
                     // least 32 members or the setter throws. Index 31 is at least 23, so
@@ -464,7 +463,7 @@ namespace MXreport.Scheduler.Forms
                 // matches the current date filter.
                 UpdateAdminReportDateSpan(rc, dateFilter);
 
-                var parameterForm = new UIBuilder(GD.Instance.AppSettings.TimeZone, mxConnection.GetMySqlConnectionString(false, false)).CreateSetParameterDialog(rc.CustomReportParameters, ParameterDialogMode.UseValueExpression);
+                var parameterForm = new UIBuilder(GD.Instance.AppSettings.TimeZone, mxConnection.GetMySqlConnectionString(false, false)).CreateSetParameterDialog(rc.CustomReportParameters, ParameterDialogMode.SetConditions);
                 if (parameterForm.ShowDialog() == DialogResult.OK)
                 {
                     rc.CustomReportParameters.Merge(parameterForm.GetParameters());
@@ -694,10 +693,10 @@ namespace MXreport.Scheduler.Forms
             // whatever DayOfWeek and DayOfMonth it already had.
             switch (GetPeriodicity())
             {
-                case TriggerPeriodicity.OnceAWeek:
+                case TriggerPeriodicity.Weekly:
                     dest.DayOfWeek = GetDayOfWeek();
                     break;
-                case TriggerPeriodicity.OnceAMonth:
+                case TriggerPeriodicity.Monthly:
                     dest.DayOfMonth = (cbTriggerDay.SelectedItem as string).FromDescription<DayOfMonth>();
                     break;
             }
@@ -815,10 +814,10 @@ namespace MXreport.Scheduler.Forms
                 AdjustTriggerDayCombo();
                 switch (Task.TriggerPeriodicity)
                 {
-                    case TriggerPeriodicity.OnceAWeek:
+                    case TriggerPeriodicity.Weekly:
                         cbTriggerDay.SelectedItem = Task.DayOfWeek;
                         break;
-                    case TriggerPeriodicity.OnceAMonth:
+                    case TriggerPeriodicity.Monthly:
                         cbTriggerDay.SelectedItem = Task.DayOfMonth.GetDescription();
                         break;
                 }

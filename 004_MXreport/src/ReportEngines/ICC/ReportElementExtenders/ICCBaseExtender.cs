@@ -218,15 +218,15 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
             SecondsDisplayFormat sdf = (this as ISecondsDisplayFormat).DisplayFormat;
             switch (sdf)
             {
-            case SecondsDisplayFormat.Seconds:
-            case SecondsDisplayFormat.Minutes:
-            case SecondsDisplayFormat.Hours:
+            case SecondsDisplayFormat.MM_SS:
+            case SecondsDisplayFormat.HH_MM:
+            case SecondsDisplayFormat.HH_MM_SS:
                 SecondsFormat secFormat = new SecondsFormat();
                 secFormat.SecondsDisplayFormat = (this as ISecondsDisplayFormat).DisplayFormat;
                 cell.Format = secFormat;
                 break;
-            // Auto falls back to the plain number format for the column type.
-            case SecondsDisplayFormat.Auto:
+            // The absolute value takes the plain number format for the column type.
+            case SecondsDisplayFormat.AbsoluteValue:
                 ApplyCellFormat(cell, GetColumnType(cell.DataColumnName));
                 break;
             }

@@ -1,5 +1,4 @@
 using System;
-using MXreport.ReportDataView.Nodes;
 using MXreport.ReportEngines.ICC;
 using MXreport.ReportEngines.CDR;
 using Cyronex.UI.Tree;

@@ -33,10 +33,10 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
             {
                 foreach (var p in this)
                 {
-                    if (p == BasicPresence.Undefined) return false;
+                    if (p == BasicPresence.LoggedOut) return false;
                 }
-                // Logged in means every presence except Undefined and Total: 11 entries, none of
-                // them Undefined.
+                // Logged in means every presence except LoggedOut and Total: 11 entries, none of
+                // them LoggedOut.
                 return Count == 11;
             }
             set
@@ -45,7 +45,7 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
                 {
                     Clear();
                     AddRange(Enum.GetValues(typeof(BasicPresence)).Cast<BasicPresence>()
-                        .Where(p => p != BasicPresence.Undefined && p != BasicPresence.Total));
+                        .Where(p => p != BasicPresence.LoggedOut && p != BasicPresence.Total));
                 }
             }
         }
