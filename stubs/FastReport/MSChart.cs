@@ -43,7 +43,8 @@ namespace FastReport.MSChart
                     for (DataSource.Init(); DataSource.HasMoreRows; DataSource.Next())
                         s.AddValue(report.Evaluate(s.XValue, null), report.Evaluate(s.YValue1, null));
                 }
-            Text = string.Join("\n", Chart.Titles.Select(t => t.Text).Concat(Series.SelectMany(s => s.Lines)));
+            // Mono's Chart leaves Titles null.
+            Text = string.Join("\n", (Chart.Titles?.Select(t => t.Text) ?? Enumerable.Empty<string>()).Concat(Series.SelectMany(s => s.Lines)));
         }
     }
 }
