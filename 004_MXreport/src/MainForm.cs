@@ -31,6 +31,7 @@ namespace MXreport
 
         private ReportManagerForm reportManagerForm;
         private int timerTicks = 0;
+        private ToolStrip mergedToolStrip;
         #endregion
 
 
@@ -136,12 +137,14 @@ namespace MXreport
         {
             // Reverting first removes the items merged from the previously active child, so they
             // do not pile up on each switch. With no active child the toolbar keeps only its own
-            // items.
-            ToolStripManager.RevertMerge(toolbar);
+            // items. The merged toolbar is named, as Mono's RevertMerge throws when nothing was merged.
+            if (mergedToolStrip != null)
+                ToolStripManager.RevertMerge(toolbar, mergedToolStrip);
 
-            if (ActiveMdiChild != null && ActiveMdiChild is IToolStripForm)
+            mergedToolStrip = (ActiveMdiChild as IToolStripForm)?.MainToolStrip();
+            if (mergedToolStrip != null)
             {
-                ToolStripManager.Merge((ActiveMdiChild as IToolStripForm).MainToolStrip(), toolbar);
+                ToolStripManager.Merge(mergedToolStrip, toolbar);
             }
         }
 

@@ -631,11 +631,13 @@ namespace MXreport
             // folder that held the first selected item.
             TreeNode parentNode = tvTemplates.SelectedNodes.Count > 0 ? tvTemplates.SelectedNodes[0].Parent : null;
 
-            foreach (var node in tvTemplates.SelectedNodes)
+            // A copy is walked, as removing a selected node changes the selection.
+            foreach (var node in tvTemplates.SelectedNodes.ToArray())
             {
                 var node0 = tvTemplates.Nodes.NodeByTag(node.Tag);
+                // Remove on the node itself takes it out of whichever folder holds it.
                 if (node0 != null)
-                    tvTemplates.Nodes.Remove(node0);
+                    node0.Remove();
             }
             SelectNode(parentNode);
             EnDisableControls();

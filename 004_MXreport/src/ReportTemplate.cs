@@ -542,7 +542,7 @@ namespace MXreport
                 AllColumns.ToXElement(),
                 Chart.ToXElement(),
                 Conditions.ToXElement(),
-                PaperSizeXmlUtils.ToXElement(PaperSize),
+                PaperSizeXmlUtils.ToXElement(paperSize),
                 MarginsXmlUtils.ToXElement(Margins));
         }
 

@@ -41,13 +41,20 @@ namespace MXreport
         public object this[int index]
         {
             get { return items[index]; }
-            set { items[index] = value; }
+            set { items[index] = ToColumnType(index, value); }
+        }
+
+        /// <summary>A value set into a column takes the column's type, as in a DataRow (e.g. 0 into a long column).</summary>
+        object ToColumnType(int index, object value)
+        {
+            Type type = Table.Columns[index].DataType;
+            return value == null || value is DBNull || type.IsInstanceOfType(value) ? value : Convert.ChangeType(value, type);
         }
 
         public object this[string columnName]
         {
             get { return items[IndexOf(columnName)]; }
-            set { items[IndexOf(columnName)] = value; }
+            set { this[IndexOf(columnName)] = value; }
         }
 
         public object this[DataColumn column]

@@ -99,8 +99,8 @@ namespace MXreport
         }
 
         /// <summary>
-        /// Keeps the first row of each distinct combination of the comma-separated columns, sorted
-        /// by them; the other columns of that row stay.
+        /// Keeps each distinct combination of the comma-separated columns once, sorted by them;
+        /// only those columns stay, in the listed order (callers read them by position).
         /// </summary>
         public void Distinct(string columns)
         {
@@ -110,8 +110,15 @@ namespace MXreport
             foreach (SmartRow row in Rows)
                 if (result.Count == 0 || !comparer.Equals(result[result.Count - 1], row))
                     result.Add(row);
+            string[] names = columns.Split(',');
+            List<object[]> values = result.Select(r => names.Select(n => r[n]).ToArray()).ToList();
+            DataColumn[] kept = names.Select(n => Columns[n]).ToArray();
             Rows.Clear();
-            Rows.AddRange(result);
+            while (Columns.Count > 0)
+                Columns.RemoveAt(0);
+            Columns.AddRange(kept);
+            foreach (object[] v in values)
+                Rows.Add(v);
         }
 
         /// <summary>

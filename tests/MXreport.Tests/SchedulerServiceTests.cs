@@ -167,8 +167,11 @@ namespace MXreport.Tests
 
       StartService();
 
-      var history = Ask(ServiceCommand.GetLogHistory);
-      Assert.Contains("Next task will be executed at " + next, history.Text);
+      // The service logs the next run from its own thread: ask until it is there.
+      string expected = "Next task will be executed at " + next, history = "";
+      for (int i = 0; i < 50 && !history.Contains(expected); i++, System.Threading.Thread.Sleep(100))
+        history = Ask(ServiceCommand.GetLogHistory).Text;
+      Assert.Contains(expected, history);
     }
   }
 }

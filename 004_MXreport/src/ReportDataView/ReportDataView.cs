@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using Cyronex.UI.Tree;
+using MXreport.TemplateElements;
 
 namespace MXreport.ReportDataView
 {
@@ -85,7 +86,6 @@ namespace MXreport.ReportDataView
 				OnChanged(e);
 			};
 			window.RemoveClicked += (s, e) => RemoveColumn(e);
-			window.Canceled += (s, e) => { };
 			window.FormClosed += (s, e) => { if (propertiesWindow == window) propertiesWindow = null; };
 			window.Location = PointToScreen(new Point(GetColumnX(column), ColumnHeaderHeight));
 			propertiesWindow = window;
@@ -95,13 +95,13 @@ namespace MXreport.ReportDataView
 		/// <summary>Puts the template's plain columns in the order the view now shows them.</summary>
 		private void ReorderTemplateColumns()
 		{
-			ReportTemplate template = Columns.Select(c => c.Helper()?.ReportColumn?.Template).FirstOrDefault(t => t != null);
-			if (template == null)
+			var ordered = Columns.Select(c => c.Helper()?.ReportColumn).Where(rc => rc != null && rc.Template.PlainColumns.Contains(rc)).ToList();
+			if (ordered.Count == 0)
 				return;
-			var ordered = Columns.Select(c => c.Helper()?.ReportColumn).Where(rc => rc != null && template.PlainColumns.Contains(rc)).ToList();
-			template.PlainColumns.RemoveAll(rc => ordered.Contains(rc));
-			template.PlainColumns.InsertRange(0, ordered);
-			OnChanged(new TreeColumnProprtiesEventArgs(ChangeType.Modified, ordered[0], RefreshMethod.FullRefresh));
+			ReportColumnCollection plain = ordered[0].Template.PlainColumns;
+			plain.Clear();
+			plain.AddRange(ordered);
+			OnChanged(new TreeColumnProprtiesEventArgs(ChangeType.Modified, ordered[0], RefreshMethod.NotRequired));
 		}
 	}
 }

@@ -45,7 +45,7 @@ namespace MXreport.ReportEngines
             }
         }
 
-        protected void AddTableToDataSet(SmartTable t, string name, bool saveTableForDebug)
+        protected void AddTableToDataSet(SmartTable t, string name, bool saveTableForDebug = false)
         {
             AddTableToDataSet(t.CreateDataTable(), name, saveTableForDebug);
         }

@@ -63,12 +63,25 @@ namespace MXreport.ReportEngines
         protected void AdjustCommonReportSettings()
         {
             const float mmPerHundredthInch = 0.254f;
+            System.Drawing.Printing.PaperSize paper;
+            try
+            {
+                paper = Template.PaperSize;
+            }
+            catch (System.Drawing.Printing.InvalidPrinterException)
+            {
+                // No printer is installed to give the default paper: the layout's paper stays.
+                paper = null;
+            }
             foreach (ReportPage page in Report.Pages)
             {
                 // The paper is set upright, then turned.
                 page.Landscape = false;
-                page.PaperWidth = Template.PaperSize.Width * mmPerHundredthInch;
-                page.PaperHeight = Template.PaperSize.Height * mmPerHundredthInch;
+                if (paper != null)
+                {
+                    page.PaperWidth = paper.Width * mmPerHundredthInch;
+                    page.PaperHeight = paper.Height * mmPerHundredthInch;
+                }
                 page.Landscape = Template.PageOrientation == PageOrientation.Landscape;
                 page.LeftMargin = Template.Margins.Left * mmPerHundredthInch;
                 page.RightMargin = Template.Margins.Right * mmPerHundredthInch;

@@ -487,7 +487,6 @@ namespace MXreport.Scheduler
                     if (beforeSchedule != null && !beforeSchedule())
                         return;
                     ScheduleReport(null, reportPathes);
-                    GD.Instance.SaveSchedulerConfig();
                 }).Enabled = rootItem.Enabled;
 
 
@@ -557,7 +556,6 @@ namespace MXreport.Scheduler
                             return;
                         // The task is read back from the item's Tag, which is set just below.
                         ScheduleReport((s as System.Windows.Forms.ToolStripItem).Tag as Task, reportPathes);
-                        GD.Instance.SaveSchedulerConfig();
                     }).Tag = t;
             }
         }

@@ -25,7 +25,9 @@ namespace MXreport.ValueEditors
         public long[] SelectedIds { get; set; }
         public AuxiliaryList Data { get; set; }
         public bool EnablePopup { get { return popup.Enabled; } set { popup.Enabled = value; } }
-        public bool PopupButtonVisible { get { return popup.Visible; } set { popup.Visible = value; } }
+        // The flag as set: popup.Visible reads false while the control is not shown yet.
+        bool popupButtonVisible = true;
+        public bool PopupButtonVisible { get { return popupButtonVisible; } set { popup.Visible = popupButtonVisible = value; } }
         public override string Text { get { return text.Text; } set { text.Text = value; } }
 
         void ShowPopup()

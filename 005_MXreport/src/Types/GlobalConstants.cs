@@ -29,7 +29,7 @@ namespace MXreport.Types
         /// </summary>
         public const  String ApplicationGlobalMutexName = "MXreportApplicationGlobalMutex";
         //------------------------------------------------------------------------------------------------------------------
-        public static String ExecutablePath => Path.GetDirectoryName(Application.ExecutablePath) + @"\";
+        public static String ExecutablePath => AppDomain.CurrentDomain.BaseDirectory;
         //------------------------------------------------------------------------------------------------------------------
         public static String DocumentationFile => Path.Combine(ExecutablePath, @"MXreportUserManual.pdf");
     }

@@ -323,14 +323,14 @@ namespace Cyronex.UI.Tree
             if (needV)
             {
                 vScroll.LargeChange = VisibleRowCount;
-                vScroll.Maximum = Rows.Count - 1;
+                vScroll.Maximum = Math.Max(0, Rows.Count - 1);
                 vScroll.Value = Math.Max(0, Math.Min(vScroll.Value, Rows.Count - VisibleRowCount));
             }
             if (needH)
             {
                 hScroll.LargeChange = Math.Max(1, viewWidth);
                 hScroll.SmallChange = 20;
-                hScroll.Maximum = contentWidth - 1;
+                hScroll.Maximum = Math.Max(0, contentWidth - 1);
                 hScroll.Value = Math.Max(0, Math.Min(hScroll.Value, contentWidth - viewWidth));
             }
             Invalidate();

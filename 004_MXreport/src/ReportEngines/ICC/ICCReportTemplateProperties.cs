@@ -33,7 +33,7 @@ namespace MXreport.ReportEngines.ICC
             foreach (var c in new[] { cbType, cbCategory, cbSeries, cbSize })
                 c.SelectedIndexChanged += Changed;
             // ItemCheck fires before the check state changes, so the change is reported afterwards.
-            lbColumns.ItemCheck += (s, e) => BeginInvoke(new Action(() => Changed(s, e)));
+            lbColumns.ItemCheck += (s, e) => { if (!loading) BeginInvoke(new Action(OnChange)); };
             cbType.Items.AddRange(Enum.GetValues(typeof(ChartType)).Cast<ChartType>().Select(t => t.GetDescription()).ToArray());
             cbSeries.Items.AddRange(Enum.GetValues(typeof(ChartSeries)).Cast<ChartSeries>().Select(t => t.GetDescription()).ToArray());
             cbSize.Items.AddRange(Enum.GetValues(typeof(ChartSize)).Cast<ChartSize>().Select(t => t.GetDescription()).ToArray());

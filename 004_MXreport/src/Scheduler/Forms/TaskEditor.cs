@@ -793,6 +793,8 @@ namespace MXreport.Scheduler.Forms
             foreach (var r in reports)
             {
                 Task.Reports.Add(r);
+                // New reports are a change, so OK is enabled.
+                Modified = true;
             }
             FillReportsListView(this.Task);
             // Check report conditions and set UI colum status accordingly
@@ -872,9 +874,8 @@ namespace MXreport.Scheduler.Forms
             if (!string.IsNullOrEmpty(msg))
             {
                 MessageBox.Show(msg, "Task Editor", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // btnOK has DialogResult.OK from the designer. Resetting it to None keeps the
-                // dialog open after a failed validation.
-                DialogResult = DialogResult.None;
+                // The dialog stays open: only a passed validation sets DialogResult.OK below
+                // (Mono closes a dialog whose OK result is reset to None).
                 return;
             }
 
@@ -892,6 +893,7 @@ namespace MXreport.Scheduler.Forms
                     UpdateAdminReportDateSpan(rc, dateFilter);
                 }
             }
+            DialogResult = DialogResult.OK;
         }
 
         private void UpdateAdminReportDateSpan(ReportConfig rConfig, RelativeDate dateFilter)
