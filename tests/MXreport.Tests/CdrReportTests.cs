@@ -51,11 +51,7 @@ namespace MXreport.Tests
       // archive (as a command-line run logs in: without the one-time code); the login is
       // refused at the licence check, after the connection is set up. Then the CDR part of
       // what the program loads (the schema reads the base templates of both report types).
-      var mx = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mx.conf")).Where(l => l.Contains("=") && !l.StartsWith("#"))
-        .ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
-      GD.Instance.ConnectionManager.skipMFA = true;
-      GD.Instance.ConnectionManager.Connect(MXConnection.FromParameters(mx["address"], mx["user"], mx["password"], true, true,
-        TestDb.Host, TestDb.Port, TestDb.User, TestDb.Password, TestDb.Database));
+      TestDb.LogInToMxStandIn();
       ReportTemplate.RegisterReportType(ReportTypeEnum.CDR, typeof(CDRReportTemplate));
       ReportTemplate.RegisterReportType(ReportTypeEnum.ICC, typeof(ReportEngines.ICC.ICCReportTemplate));
       Schema = Schema.GetOrCreate(GD.Instance.ConnectionManager.MxConnection, GD.Instance.ConnectionManager.DbVersion);

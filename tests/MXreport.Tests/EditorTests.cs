@@ -47,24 +47,21 @@ namespace MXreport.Tests
 
     static EditorTests()
     {
-      var mx = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mx.conf")).Where(l => l.Contains("=") && !l.StartsWith("#"))
-        .ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
-      GD.Instance.ConnectionManager.skipMFA = true;
-      GD.Instance.ConnectionManager.Connect(MXConnection.FromParameters(mx["address"], mx["user"], mx["password"], true, true,
-        TestDb.Host, TestDb.Port, TestDb.User, TestDb.Password, TestDb.Database));
+      TestDb.LogInToMxStandIn();
       Directory.CreateDirectory(GlobalConstants.RootReportsPath);
       GD.Instance.LoadData();
+    }
+
+    public EditorTests()
+    {
       // The agents' lookup list as the clause editor's background read leaves it: under Mono that
       // read reports back only to the process's first UI thread, which a test need not run on.
+      // Filled for each test: other tests of the collection load the program's data anew.
       var agents = GD.Instance.Schema.AuxiliaryLists.FindDirectoryByName("agent");
       agents.Lock();
       agents.Table = new System.Data.DataTable();
       new MySql.Data.MySqlClient.MySqlDataAdapter(agents.Sql, TestDb.ConnectionString).Fill(agents.Table);
       agents.Unlock();
-    }
-
-    public EditorTests()
-    {
       if (Directory.Exists(Folder))
         Directory.Delete(Folder, true);
       Directory.CreateDirectory(Folder);

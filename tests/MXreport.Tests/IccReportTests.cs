@@ -37,11 +37,7 @@ namespace MXreport.Tests
 
     static IccReportTests()
     {
-      var mx = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mx.conf")).Where(l => l.Contains("=") && !l.StartsWith("#"))
-        .ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
-      GD.Instance.ConnectionManager.skipMFA = true;
-      GD.Instance.ConnectionManager.Connect(MXConnection.FromParameters(mx["address"], mx["user"], mx["password"], true, true,
-        TestDb.Host, TestDb.Port, TestDb.User, TestDb.Password, TestDb.Database));
+      TestDb.LogInToMxStandIn();
       Directory.CreateDirectory(GlobalConstants.RootReportsPath);
       GD.Instance.LoadData();
     }

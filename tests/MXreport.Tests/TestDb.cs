@@ -1,3 +1,4 @@
+using System.Linq;
 using MySql.Data.MySqlClient;
 
 namespace MXreport.Tests
@@ -18,5 +19,19 @@ namespace MXreport.Tests
       Server = Host, Port = Port, UserID = User, Password = Password, Database = Database,
       CharacterSet = "utf8", SslMode = MySqlSslMode.None
     }.ConnectionString;
+
+    /// <summary>
+    /// The state after a login to the MX stand-in with this database as the external archive, as a
+    /// command-line run logs in (without the one-time code): the login is refused at the licence
+    /// check, after the connection is set up.
+    /// </summary>
+    public static void LogInToMxStandIn()
+    {
+      var mx = System.IO.File.ReadAllLines(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "mx.conf"))
+        .Where(l => l.Contains("=") && !l.StartsWith("#")).ToDictionary(l => l.Split('=')[0], l => l.Substring(l.IndexOf('=') + 1));
+      MXreport.GD.Instance.ConnectionManager.skipMFA = true;
+      MXreport.GD.Instance.ConnectionManager.Connect(MXreport.Types.MXConnection.FromParameters(mx["address"], mx["user"], mx["password"],
+        true, true, Host, Port, User, Password, Database));
+    }
   }
 }

@@ -260,14 +260,15 @@ namespace MXreport.Scheduler
                 // all.
                 while (syncEvent.WaitOne(5000))
                 {
-                    if (id == receivedMessage.Id)
-                        return receivedMessage;
-
+                    // Read once under the lock: the reply may replace an unrelated message at any
+                    // moment, and its signal is then still set for the next wait.
+                    ServiceMessage received;
                     lock (sync)
-                    {
-                        ParseMessage(receivedMessage);
-                        syncEvent.Reset();
-                    }
+                        received = receivedMessage;
+                    if (id == received.Id)
+                        return received;
+
+                    ParseMessage(received);
                 }
 
                 return null;
