@@ -33,7 +33,7 @@ namespace MXreport.Scheduler
         /// </summary>
         bool servicePaused = true;
         AutoResetEvent syncEvent;
-        ServiceMessage receivedMessage;
+        readonly Queue<ServiceMessage> receivedMessages = new Queue<ServiceMessage>();
 
         delegate void ParseMessageDelegate(ServiceMessage msg);
 
@@ -81,7 +81,7 @@ namespace MXreport.Scheduler
                     {
                         if (syncEvent != null)
                         {
-                            receivedMessage = serviceMessage;
+                            receivedMessages.Enqueue(serviceMessage);
                             syncEvent.Set();
                             continue;
                         }
@@ -248,7 +248,7 @@ namespace MXreport.Scheduler
             {
                 syncEvent = new AutoResetEvent(false);
                 id = msg.Id;
-                receivedMessage = null;
+                receivedMessages.Clear();
                 client.SendMessage(msg.ToXmlString());
             }
 
@@ -260,15 +260,21 @@ namespace MXreport.Scheduler
                 // all.
                 while (syncEvent.WaitOne(5000))
                 {
-                    // Read once under the lock: the reply may replace an unrelated message at any
-                    // moment, and its signal is then still set for the next wait.
-                    ServiceMessage received;
+                    // Every message that came in since the last wake-up is taken in arrival order:
+                    // the reply may come between unrelated messages.
+                    ServiceMessage[] received;
                     lock (sync)
-                        received = receivedMessage;
-                    if (id == received.Id)
-                        return received;
+                    {
+                        received = receivedMessages.ToArray();
+                        receivedMessages.Clear();
+                    }
+                    foreach (ServiceMessage message in received)
+                    {
+                        if (id == message.Id)
+                            return message;
 
-                    ParseMessage(received);
+                        ParseMessage(message);
+                    }
                 }
 
                 return null;
