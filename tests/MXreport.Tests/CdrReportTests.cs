@@ -75,15 +75,12 @@ namespace MXreport.Tests
       return builder;
     }
 
-    static string[][] Rows(DataTable t, params string[] columns) =>
-      t.Rows.Cast<DataRow>().Select(r => columns.Select(c => r[c].ToString()).ToArray()).ToArray();
-
     [Fact]
     public void TheQueryOfColumnsConditionsAndGroupingRunsOnTheDatabase()
     {
       RetrievedReport(out var engine);
       // Only the answered calls, whole (1001 with its three sessions), ordered by direction.
-      Assert.Equal(new[] { "1005", "1001", "1003" }, Rows(engine.DataSet.Tables["detail"], "CALLID").Select(r => r[0]).Distinct());
+      Assert.Equal(new[] { "1005", "1001", "1003" }, TestDb.Rows(engine.DataSet.Tables["detail"], "CALLID").Select(r => r[0]).Distinct());
     }
 
     [Fact]
@@ -92,12 +89,12 @@ namespace MXreport.Tests
       RetrievedReport(out var engine);
       // Each call's summary row (SESSIONID 0) comes before its sessions and counts them.
       Assert.Equal(new[] { new[] { "1001", "0", "1", "3" }, new[] { "1001", "5001", "0", "1" }, new[] { "1001", "5002", "0", "2" }, new[] { "1001", "5003", "0", "3" } },
-        Rows(engine.DataSet.Tables["detail"], "CALLID", "SESSIONID", "SYS_ROWTYPE", "SYS_SESSION_NUM").Where(r => r[0] == "1001"));
+        TestDb.Rows(engine.DataSet.Tables["detail"], "CALLID", "SESSIONID", "SYS_ROWTYPE", "SYS_SESSION_NUM").Where(r => r[0] == "1001"));
       // Calls (level 2), then their direction's total (level 1); the grand total (level 0) last.
       Assert.Equal(new[] { new[] { "2", "1005", "Internal", "0:01:30" }, new[] { "1", "", "Internal", "0:01:30" },
           new[] { "2", "1001", "Inbound", "0:03:05" }, new[] { "1", "", "Inbound", "0:03:05" },
           new[] { "2", "1003", "Outbound", "0:05:00" }, new[] { "1", "", "Outbound", "0:05:00" }, new[] { "0", "", "", "0:09:35" } },
-        Rows(engine.DataSet.Tables["master"], "SYS_LEVEL", "CALLID", "CALL_DIRECTION_Formatted", "DURATION_Formatted_xx_Sum"));
+        TestDb.Rows(engine.DataSet.Tables["master"], "SYS_LEVEL", "CALLID", "CALL_DIRECTION_Formatted", "DURATION_Formatted_xx_Sum"));
     }
 
     [Fact]

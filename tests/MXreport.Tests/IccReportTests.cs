@@ -54,9 +54,6 @@ namespace MXreport.Tests
       return builder;
     }
 
-    static string[][] Rows(DataTable t, params string[] columns) =>
-      t.Rows.Cast<DataRow>().Select(r => columns.Select(c => r[c].ToString()).ToArray()).ToArray();
-
     [Fact]
     public void CallsPresenceQueueAndCallbacksAreTotalledPerGroupAndAgent()
     {
@@ -72,7 +69,7 @@ namespace MXreport.Tests
           new[] { "1", "Support", "", "1", "1", "2", "15300", "1", "1" },
           new[] { "2", "Support", "Bob Agent", "0", "0", "0", "15300", "0", "0" },
           new[] { "2", "Support", "Carol Supervisor", "0", "1", "1", "0", "0", "0" } },
-        Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "AGENT", "CALLS$id_01$Inbound", "CALLS$id_01$Outbound", "CALLS$id_01$Total",
+        TestDb.Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "AGENT", "CALLS$id_01$Inbound", "CALLS$id_01$Outbound", "CALLS$id_01$Total",
           "PRESENCE_IDLE$id_02$COMPOSED_OF_DURATION", "QUEUESIZE$id_03$Max", "CALLBACK_REQUESTS"));
     }
 
@@ -80,7 +77,7 @@ namespace MXreport.Tests
     public void TimeSlicesSplitTheFiguresOfEachGroupByHour()
     {
       Retrieved(out var data, ByGroupAndAgent.Replace("'AGENT'", "'TIME_SLICES_Hour'"));
-      var hours = Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "TIME_SLICES_Hour_Formatted", "CALLS$id_01$Total", "QUEUESIZE$id_03$Max", "CALLBACK_REQUESTS")
+      var hours = TestDb.Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "TIME_SLICES_Hour_Formatted", "CALLS$id_01$Total", "QUEUESIZE$id_03$Max", "CALLBACK_REQUESTS")
         .Where(r => r[0] == "2").ToArray();
       // Every hour of the day for each group, with the figures in the hour they happened.
       Assert.Equal(48, hours.Length);

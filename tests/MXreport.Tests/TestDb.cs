@@ -20,6 +20,10 @@ namespace MXreport.Tests
       CharacterSet = "utf8", SslMode = MySqlSslMode.None
     }.ConnectionString;
 
+    /// <summary>The values of the given columns, row by row, as text.</summary>
+    public static string[][] Rows(System.Data.DataTable t, params string[] columns) =>
+      t.Rows.Cast<System.Data.DataRow>().Select(r => columns.Select(c => r[c].ToString()).ToArray()).ToArray();
+
     /// <summary>
     /// The state after a login to the MX stand-in with this database as the external archive, as a
     /// command-line run logs in (without the one-time code): the login is refused at the licence
