@@ -36,7 +36,7 @@ namespace FastReport.Engine
                 page = p;
                 if (Pages.Count > 0)
                     EndPage();
-                BeginPage();
+                BeginPage(true);
                 if (p.HasManualBuild)
                     p.OnManualBuild();
                 else
@@ -62,10 +62,14 @@ namespace FastReport.Engine
             BeginPage();
         }
 
-        void BeginPage()
+        /// <summary>Starts a sheet with the page header; the first sheet of a report page shows its report title first.</summary>
+        void BeginPage(bool first = false)
         {
             Pages.Add(new PreparedPage());
             curY = 0;
+            if (first)
+                foreach (ReportTitleBand band in page.ChildObjects.OfType<ReportTitleBand>())
+                    ShowBand(band);
             foreach (PageHeaderBand band in page.ChildObjects.OfType<PageHeaderBand>())
                 ShowBand(band);
         }
@@ -82,7 +86,7 @@ namespace FastReport.Engine
 
         void ShowBands(ReportPage p)
         {
-            foreach (BandBase band in p.ChildObjects.OfType<BandBase>().Where(b => !(b is PageHeaderBand || b is PageFooterBand)))
+            foreach (BandBase band in p.ChildObjects.OfType<BandBase>().Where(b => !(b is PageHeaderBand || b is PageFooterBand || (b is ReportTitleBand && p == page))))
                 if (band is DataBand data)
                     RunDataBand(data);
                 else if (band is GroupHeaderBand group)
@@ -91,19 +95,21 @@ namespace FastReport.Engine
                     ShowBand(band);
         }
 
-        /// <summary>Shows the band once per row of its data source (once without one), each row followed by its nested bands.</summary>
+        /// <summary>Shows the band once per row of its data source (none for no rows, once without a source), each row
+        /// followed by its nested bands.</summary>
         void RunDataBand(DataBand band)
         {
             DataSourceBase ds = band.DataSource;
             ds?.Init();
-            do
+            while (ds == null || ds.HasMoreRows)
             {
                 ShowBand(band);
                 foreach (DataBand detail in band.Bands.OfType<DataBand>())
                     RunDataBand(detail);
-                ds?.Next();
+                if (ds == null)
+                    break;
+                ds.Next();
             }
-            while (ds != null && ds.HasMoreRows);
         }
 
         void RunGroup(GroupHeaderBand group)

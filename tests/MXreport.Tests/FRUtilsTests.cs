@@ -73,6 +73,26 @@ namespace MXreport.Tests
     }
 
     [Fact]
+    public void PageOneStartsWithTheTitleAndADataBandWithoutRowsPrintsNone()
+    {
+      var report = new Report();
+      const string layout = "<Report><ReportPage Name=\"Page\">" +
+        "<PageHeaderBand Name=\"Head\"><TextObject Name=\"Caption\" Text=\"Number\"/></PageHeaderBand>" +
+        "<ReportTitleBand Name=\"Title\"><TextObject Name=\"Name\" Text=\"Calls\"/></ReportTitleBand>" +
+        "<DataBand Name=\"Data\" DataSource=\"calls\"><TextObject Name=\"Value\" Text=\"[calls.Number]\"/></DataBand>" +
+        "</ReportPage></Report>";
+      using (var stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(layout)))
+        report.Load(stream);
+      var data = new DataTable("calls");
+      data.Columns.Add("Number", typeof(int));
+      report.RegisterData(new DataSet { Tables = { data } });
+
+      report.Prepare();
+
+      Assert.Equal(new[] { "Calls", "Number" }, report.PreparedPages.Single().Rows.Select(r => string.Join("|", r.Cells)));
+    }
+
+    [Fact]
     public void NewReportTitleBandGivesOnlyTheWrapperBandItsHeight()
     {
       var report = new Report();
