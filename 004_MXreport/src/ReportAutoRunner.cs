@@ -90,9 +90,8 @@ namespace MXreport
             }
 
             ReportTemplate template = ReportTemplate.CreateFromFile(templatePath, GD.Instance.Schema);
-            // ApplyConditions applies --globaldatefilter together with the conditions (the
-            // scheduler passes both).
-            if (!string.IsNullOrEmpty(conditions))
+            // ApplyConditions applies --globaldatefilter and the conditions, each of which may come alone.
+            if (!string.IsNullOrEmpty(conditions) || cmd.ParamExists(ParamNames.GlobalDateFilter))
                 template.ApplyConditions(cmd);
             if (template.HasErrors())
                 return MXreportErrorCode.ReportConditionsInconsistent;

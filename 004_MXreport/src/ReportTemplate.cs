@@ -348,7 +348,7 @@ namespace MXreport
             // The global date filter from the command line is applied before the per-element
             // conditions, so an explicit condition for the global date element overrides it.
             RelativeDate globalRelDate = EnumUtils.FromName<RelativeDate>(strGlobalDate);
-            var xConditions = XElement.Parse(strConditions);
+            var xConditions = string.IsNullOrEmpty(strConditions) ? new XElement("report") : XElement.Parse(strConditions);
             List<ReportCondition> conditions = new List<ReportCondition>();
             foreach (XElement xc in xConditions.Elements("condition"))
             {

@@ -45,6 +45,17 @@ namespace MXreport.Tests
       </Clauses><ChildGroups /></Group></Conditions>
     </Template>";
 
+    // Yesterday's calls with their direction and start time; the footers of both stand for the
+    // call's own (CALL_DIRECTION, CALL_START_TIME): the earliest start, labelled by direction.
+    const string FirstCall = @"<Template ReportViews='DetailExpanded' PageOrientation='Portrait' ShowPageNumbers='false' ShowPrintDate='false'
+        ShowReportName='false' ShowEmptyLines='false' UseDefaultPageSettings='true' Title='First call' ReportType='CDR'>
+      <Columns><Column Name='DIRECTION' Footer='Label' /><Column Name='START_TIME' Footer='Minimum' /></Columns>
+      <Chart Type='None' />
+      <Conditions><Group Name='A' LogicalOperator='loNone'><Clauses>
+        <Clause LogicalOperator='loNone' UseAsParameter='true' Element='GLOBAL_DATE_SPAN' Operator='relativeDate'><Values><Value>Yesterday</Value></Values></Clause>
+      </Clauses><ChildGroups /></Group></Conditions>
+    </Template>";
+
     static CdrReportTests()
     {
       // The state after a login to the MX stand-in with the test database as the external
@@ -95,6 +106,18 @@ namespace MXreport.Tests
           new[] { "2", "1001", "Inbound", "0:03:05" }, new[] { "1", "", "Inbound", "0:03:05" },
           new[] { "2", "1003", "Outbound", "0:05:00" }, new[] { "1", "", "Outbound", "0:05:00" }, new[] { "0", "", "", "0:09:35" } },
         TestDb.Rows(engine.DataSet.Tables["master"], "SYS_LEVEL", "CALLID", "CALL_DIRECTION_Formatted", "DURATION_Formatted_xx_Sum"));
+    }
+
+    [Fact]
+    public void FootersOnSessionColumnsAggregateAndLabelTheirCallElement()
+    {
+      var builder = new ReportBuilder(Template(FirstCall), new LicensedCdrEngine()) { PreviewControl = new PreviewControl() };
+      Assert.True(builder.RetrieveDataFromDB());
+      Assert.True(builder.BuildReportPreview());
+
+      // The title, the header, the first session (call 1001 at 09:00) ... and the footer row.
+      var rows = builder.PreviewControl.Report.PreparedPages.Single().Rows;
+      Assert.Equal(new[] { "Minimum", rows[2].Cells[1] }, rows.Last().Cells);
     }
 
     [Fact]

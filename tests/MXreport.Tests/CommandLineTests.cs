@@ -98,6 +98,17 @@ namespace MXreport.Tests
     }
 
     [Fact]
+    public void TheGlobalDateFilterTakesEffectWithoutConditions()
+    {
+      File.WriteAllText(Template, CallsByCaller);
+
+      Assert.Equal(MXreportErrorCode.Success, Run("--template:" + Template, "--output:" + Output, "--format:CsvDataOnly", "--globaldatefilter:Yesterday"));
+
+      // Yesterday's call 1003 from 203, the template's caller.
+      Assert.Equal(new[] { "Caller number,Talk time", "203,0:05:00" }, File.ReadAllLines(Output + ".data.csv"));
+    }
+
+    [Fact]
     public void ACustomReportRunsWithTheParametersOfTheConditions()
     {
       string report = Path.Combine(dir, "Call Group Performance Summary.frx");

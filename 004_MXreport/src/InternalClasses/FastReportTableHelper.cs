@@ -131,7 +131,7 @@ namespace MXreport.InternalClasses
             for (int i = 0; i < footer.Lines.Count; i++)
             {
                 ReportFooter.Line line = footer.Lines[i];
-                string[] fields = table.Columns.Cast<TableColumn>().Select(c => template.PlainColumns.FindColumnByAlias(c.Name))
+                string[] fields = table.Columns.Cast<TableColumn>().Select(c => template.PlainColumns.FirstOrDefault(p => p.ColumnAlias == c.Name))
                     .Select(c => c == null ? null : line.FindCell(c))
                     .Select(cell => cell == null ? "" : cell.FunctionInfo.Type == AggregateFunctions.Label ? line.Label : "[master." + cell.SourceColumnName + "]")
                     .ToArray();

@@ -32,6 +32,8 @@ namespace MXreport.TemplateElements
             int queryIndex = Template.ReportType.Queries.IndexOf(Query);
             List<Element> columns = Template.GetGroupedElementsForQuery(queryIndex)
                 .Concat(Template.GetPlainElementsForQuery(queryIndex)).ToList();
+            // A plain column's footers aggregate its call element, which is selected with it.
+            columns.AddRange(columns.Where(e => e.CallElement != null).Select(e => e.CallElement).ToList());
 
             var conditionElements = new List<Element>();
             string conditions = GetGroupsSql(Template.Conditions, conditionElements);
