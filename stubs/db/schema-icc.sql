@@ -2,7 +2,8 @@
 -- ACD queue size and callback requests, as the ICC queries 1-3 of 004_MXreport/data/db-schema.xml
 -- read them (query 0, the calls, reads the cdr table of schema-cdr.sql).
 -- Loaded by stubs/db/start.sh; drops and recreates only its own tables. Sample rows are in UTC,
--- dated "yesterday". PRESENCE holds the BasicPresence numbers 0..11
+-- dated "yesterday"; a presence's ENDTIME is its last second (the next state starts a second later),
+-- as PresenceQueryProcessor counts it. PRESENCE holds the BasicPresence numbers 0..11
 -- (004_MXreport/src/ReportEngines/ICC/ReportElementExtenders/ICCReportElementExtenders.cs).
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 USE cdrdb;
@@ -35,13 +36,13 @@ CREATE TABLE callback_request (
 SET @d = CURDATE() - INTERVAL 1 DAY;
 
 INSERT INTO presence (USER_ID, PRESENCE, STARTTIME, ENDTIME) VALUES
- (101, 1, TIMESTAMP(@d, '08:30:00'), TIMESTAMP(@d, '12:00:00')),
- (101, 4, TIMESTAMP(@d, '12:00:00'), TIMESTAMP(@d, '12:30:00')),
- (101, 1, TIMESTAMP(@d, '12:30:00'), TIMESTAMP(@d, '14:00:00')),
- (101, 8, TIMESTAMP(@d, '14:00:00'), TIMESTAMP(@d, '14:05:00')),
- (102, 1, TIMESTAMP(@d, '08:45:00'), TIMESTAMP(@d, '13:00:00')),
- (102, 2, TIMESTAMP(@d, '13:00:00'), TIMESTAMP(@d, '13:30:00')),
- (103, 3, TIMESTAMP(@d, '09:00:00'), TIMESTAMP(@d, '14:00:00'));
+ (101, 1, TIMESTAMP(@d, '08:30:00'), TIMESTAMP(@d, '11:59:59')),
+ (101, 4, TIMESTAMP(@d, '12:00:00'), TIMESTAMP(@d, '12:29:59')),
+ (101, 1, TIMESTAMP(@d, '12:30:00'), TIMESTAMP(@d, '13:59:59')),
+ (101, 8, TIMESTAMP(@d, '14:00:00'), TIMESTAMP(@d, '14:04:59')),
+ (102, 1, TIMESTAMP(@d, '08:45:00'), TIMESTAMP(@d, '12:59:59')),
+ (102, 2, TIMESTAMP(@d, '13:00:00'), TIMESTAMP(@d, '13:29:59')),
+ (103, 3, TIMESTAMP(@d, '09:00:00'), TIMESTAMP(@d, '13:59:59'));
 
 INSERT INTO queuesize VALUES
  (11, TIMESTAMP(@d, '09:00:00'), TIMESTAMP(@d, '09:00:15'), 1),

@@ -62,15 +62,26 @@ namespace MXreport.Tests
       // without an agent (the abandoned one) counts for its group only, calls without a group
       // (internal ones) for the grand total only; queues and callbacks belong to no agent.
       Assert.Equal(new[] {
-          new[] { "0", "", "", "3", "1", "4", "33299", "1", "2" },
-          new[] { "1", "Sales", "", "1", "0", "1", "33299", "1", "1" },
-          new[] { "2", "Sales", "Alice Agent", "1", "0", "1", "17999", "0", "0" },
+          new[] { "0", "", "", "3", "1", "4", "33300", "1", "2" },
+          new[] { "1", "Sales", "", "1", "0", "1", "33300", "1", "1" },
+          new[] { "2", "Sales", "Alice Agent", "1", "0", "1", "18000", "0", "0" },
           new[] { "2", "Sales", "Bob Agent", "0", "0", "0", "15300", "0", "0" },
           new[] { "1", "Support", "", "1", "1", "2", "15300", "1", "1" },
           new[] { "2", "Support", "Bob Agent", "0", "0", "0", "15300", "0", "0" },
           new[] { "2", "Support", "Carol Supervisor", "0", "1", "1", "0", "0", "0" } },
         TestDb.Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "AGENT", "CALLS$id_01$Inbound", "CALLS$id_01$Outbound", "CALLS$id_01$Total",
           "PRESENCE_IDLE$id_02$COMPOSED_OF_DURATION", "QUEUESIZE$id_03$Max", "CALLBACK_REQUESTS"));
+    }
+
+    [Fact]
+    public void TalkTimeGivesEachAgentsHandlingTimeFromTheCallsAndTheWrapUp()
+    {
+      Retrieved(out var data, ByGroupAndAgent.Replace("<Column Name='QUEUESIZE' />", "<Column Name='TALK_TIME' />"));
+      // (Talk + hold + wrap-up) per call of each direction: Alice's inbound call 120 s, on hold 10 s,
+      // then 300 s in wrap-up; Carol's outbound call 300 s.
+      Assert.Equal(new[] { new[] { "Alice Agent", "300", "430", "0", "430" }, new[] { "Bob Agent", "0", "0", "0", "0" },
+          new[] { "Bob Agent", "0", "0", "0", "0" }, new[] { "Carol Supervisor", "0", "0", "300", "300" } },
+        TestDb.Rows(data.Tables["icc"], "AGENT", "HANDLIG_TIME_WRAPUP", "HANDLIG_TIME_INBOUND", "HANDLIG_TIME_OUTBOUND", "HANDLIG_TIME_TOTAL").Where(r => r[0] != ""));
     }
 
     [Fact]

@@ -244,6 +244,8 @@ namespace MXreport.Tests
 
         var rows = report.PreparedPages.SelectMany(p => p.Rows).ToList();
         Assert.Equal(DataRows[Path.GetFileNameWithoutExtension(path)], rows.Count(r => r.IsData));
+        // No row repeats another: what sets rows apart (a user's group, say) is shown.
+        Assert.Equal(rows.Where(r => r.IsData).Select(r => string.Join("|", r.Cells)).Distinct(), rows.Where(r => r.IsData).Select(r => string.Join("|", r.Cells)));
         var cells = rows.SelectMany(r => r.Cells).ToList();
         Assert.Contains(Path.GetFileNameWithoutExtension(path), cells);
         // The parameters reach the layout's texts.
