@@ -744,7 +744,6 @@ namespace MXreport
                         {
                             msg = MessageBoxExManager.CreateMessageBox("movereports_overwrite");
                             msg.Caption = "Import Reports";
-                            msg.Text = string.Format("Report or folder with name '{0}' already exists. Overwrite?", Path.GetFileNameWithoutExtension(destPath));
                             msg.AddButton("Yes!", DialogResult.Yes);
                             msg.AddButton("No!", DialogResult.No);
                             msg.AddButton("Cancel", DialogResult.Cancel);
@@ -752,6 +751,7 @@ namespace MXreport
                             msg.SaveResponseText = "Apply to all conflicts";
                             msg.AllowSaveResponse = true;
                         }
+                        msg.Text = string.Format("Report or folder with name '{0}' already exists. Overwrite?", Path.GetFileNameWithoutExtension(destPath));
                         var result = msg.Show();
                         switch (result)
                         {
@@ -813,7 +813,6 @@ namespace MXreport
                     {
                         msg = MessageBoxExManager.CreateMessageBox("import_overwrite");
                         msg.Caption = "Import Reports";
-                        msg.Text = string.Format("Report '{0}' already exists. Overwrite?", Path.GetFileNameWithoutExtension(fileData.RelativePath));
                         msg.AddButton("Yes!", DialogResult.Yes);
                         msg.AddButton("No!", DialogResult.No);
                         msg.AddButton("Cancel", DialogResult.Cancel);
@@ -821,6 +820,7 @@ namespace MXreport
                         msg.SaveResponseText = "Apply to all conflicts";
                         msg.AllowSaveResponse = true;
                     }
+                    msg.Text = string.Format("Report '{0}' already exists. Overwrite?", Path.GetFileNameWithoutExtension(fileData.RelativePath));
                     var result = msg.Show();
                     if (result == DialogResult.Cancel)
                     {
