@@ -51,6 +51,17 @@ namespace Cyronex.UI
             base.OnAfterSelect(e);
         }
 
+        // Mono's TreeView selects on mouse up; a pressed node that is not selected is selected on
+        // mouse down (after Mono's own handler, which would otherwise start a label edit), so a
+        // drag that starts from it carries it.
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            TreeNode node = GetNodeAt(e.Location);
+            if (node != null && ModifierKeys == Keys.None && !selectedNodes.Contains(node))
+                SelectedNode = node;
+        }
+
         private void Highlight(bool on)
         {
             foreach (TreeNode node in selectedNodes)
