@@ -471,6 +471,9 @@ namespace MXreport
             // updated.
             if (!string.IsNullOrEmpty(newPath))
             {
+                // The paths, built with "\\", are compared in the store's form (Path.GetFullPath's).
+                oldPath = Path.GetFullPath(oldPath);
+                newPath = Path.GetFullPath(newPath);
                 foreach (var item in GD.Instance.ReportsDb)
                 {
                     // This is a prefix match, so renaming or moving a folder rewrites the stored

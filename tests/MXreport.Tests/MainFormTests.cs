@@ -135,16 +135,34 @@ namespace MXreport.Tests
       Assert.NotNull(Node("\\MXAdmin\\New Folder"));
     }
 
+    void Drop(TreeNode report, TreeNode target)
+    {
+      var at = tree.PointToScreen(new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2));
+      var data = new DataObject(new List<TreeNode> { report });
+      Call(manager, "tvTemplates_DragDrop", tree, new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+    }
+
     [Fact]
     public void DroppingAReportOnAFolderMovesIt()
     {
       TreeNode report = Node("\\Calls"), target = Node("\\MXAdmin");
-      var at = tree.PointToScreen(new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2));
-      var data = new DataObject(new List<TreeNode> { report });
-      Call(manager, "tvTemplates_DragDrop", tree, new DragEventArgs(data, 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move));
+      Drop(report, target);
 
       Assert.True(File.Exists(Folder + "\\MXAdmin\\Calls.frx"));
       Assert.Same(target, report.Parent);
+    }
+
+    [Fact]
+    public void AfterARenameAndAMoveTheReportStoreKeepsTheIdUnderTheNewPath()
+    {
+      Guid id = GD.Instance.ReportsDb.GetIdByPath(Path.GetFullPath(Folder + "\\Calls.frx"));
+      Select(Node("\\Calls"));
+      Call(manager, "tvTemplates_AfterLabelEdit", tree, new NodeLabelEditEventArgs(Node("\\Calls"), "Renamed"));
+      Drop(Node("\\Renamed"), Node("\\MXAdmin"));
+      GD.Instance.ResyncReportDb();
+
+      Assert.NotEqual(Guid.Empty, id);
+      Assert.Equal(Path.GetFullPath(Folder + "\\MXAdmin\\Renamed.frx"), ReportDb.GetPathById_(id));
     }
 
     [Fact]
