@@ -71,7 +71,7 @@ namespace MXreport.SchedulerService
                 tmpFolder = Path.Combine(tmpFolder, Path.GetFileNameWithoutExtension(templateFileName));
                 // The template name plus a timestamp keeps separate runs of the same template
                 // apart.
-                tmpFolder = tmpFolder + " - " + DateTime.Now.ToString(@"yyyy-MM-dd at hh mm ss");
+                tmpFolder = tmpFolder + " - " + DateTime.Now.ToString(@"yyyy-MM-dd 'at' HH mm ss");
 
                 StringBuilder sb = new StringBuilder();
                 // Throws TaskExecutionException when the connection or its MX address is missing.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -124,12 +125,27 @@ namespace MXreport.Tests
 
       core = new SchedulerServiceCore(configFile);
       client = new PipeClient(SchedulerConfig.PipeName);
+      var log = new List<string>();
+      client.MessageReceived += m =>
+      {
+        var msg = ServiceMessage.FromXmlString(m);
+        if (msg.Command == ServiceCommand.LogEntryAdded)
+          lock (log) log.Add(ServiceLogEntry.FromXmlString(msg.Text).Message);
+      };
       client.Connect();
+      var started = DateTime.Now.AddSeconds(-1);
       client.SendMessage(new ServiceMessage(ServiceCommand.RunTask, "Calls").ToXmlString());
 
       string mail = WaitForMail(1, 120);
       Assert.Contains("To: ops@example.test\nSubject: [MXreport] Failed to generate reports for task: Calls\n", mail);
       Assert.Contains("Report:\t'Calls'\r\nError:\tMX connection failed\r\nDate filter:\tYesterday", mail);
+
+      // The output file the run looked for is named after the template and a 24-hour time.
+      string file = null;
+      for (int i = 0; i < 100 && file == null; i++, Thread.Sleep(50))
+        lock (log) file = log.Find(e => e.StartsWith("Calls: Unable to locate the file: "));
+      var stamp = DateTime.ParseExact(Path.GetFileNameWithoutExtension(file).Substring("Calls - ".Length), "yyyy-MM-dd 'at' HH mm ss", CultureInfo.InvariantCulture);
+      Assert.InRange(stamp, started, DateTime.Now);
     }
 
     [Fact]
