@@ -471,16 +471,16 @@ namespace MXreport
             // updated.
             if (!string.IsNullOrEmpty(newPath))
             {
-                // The paths, built with "\\", are compared in the store's form (Path.GetFullPath's).
-                oldPath = Path.GetFullPath(oldPath);
-                newPath = Path.GetFullPath(newPath);
+                // The paths, built with "\\", are compared in the store's form (Path.GetFullPath's);
+                // the tasks keep the manager's form.
+                string oldFullPath = Path.GetFullPath(oldPath), newFullPath = Path.GetFullPath(newPath);
                 foreach (var item in GD.Instance.ReportsDb)
                 {
                     // This is a prefix match, so renaming or moving a folder rewrites the stored
                     // path of every report beneath it. The match ignores case.
-                    if (item.Path.StartsWith(oldPath, StringComparison.OrdinalIgnoreCase))
+                    if (item.Path.StartsWith(oldFullPath, StringComparison.OrdinalIgnoreCase))
                     {
-                        item.Path = item.Path.Replace(oldPath, newPath);
+                        item.Path = item.Path.Replace(oldFullPath, newFullPath);
                     }
                 }
                 GD.Instance.ReportsDb.Save();
