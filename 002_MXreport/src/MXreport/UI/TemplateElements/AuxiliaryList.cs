@@ -129,6 +129,8 @@ namespace MXreport.UI.TemplateElements
             // Table is dropped so the copy loads again; the cached data list is shared.
             var result = (AuxiliaryList) MemberwiseClone();
             result.Table = null;
+            result.IsLoading = false;
+            result.Loaded = false;
             return result;
         }
     }
