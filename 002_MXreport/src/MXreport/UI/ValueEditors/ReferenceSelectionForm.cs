@@ -190,7 +190,7 @@ namespace MXreport.UI.ValueEditors
         {
             foreach (DataRow r in SelectedRows)
             {
-                yield return r.AsLong("id");
+                yield return r.AsLong(table.Columns[0].ColumnName);
             }
         }
 
@@ -204,7 +204,7 @@ namespace MXreport.UI.ValueEditors
             // Starts after the focused item, so repeated searches step through the matches.
             int startItemIdx = lvSource.FocusedItem == null
                 ? 0
-                : lvSource.FocusedItem.Index + 1;
+                : (lvSource.FocusedItem.Index + 1) % lvSource.Items.Count;
             ListViewItem lvi = lvSource.FindItemWithText(text, true, startItemIdx);
             if (lvi != null)
             {
