@@ -61,10 +61,10 @@ namespace MXreport.Controls
           Add(new HotZone(action, obj, zone, itemIndex));
       }
       
-      public HotZone GetZoneAtPosition(Point pos)
+      public HotZone GetZoneAtPosition(Point pos, int itemIndex)
       {
           foreach (HotZone zone in this)
-              if (zone.Zone.IntersectsWith(new Rectangle(pos, new Size(1, 1)))) 
+              if (zone.ItemIndex == itemIndex && zone.Zone.IntersectsWith(new Rectangle(pos, new Size(1, 1)))) 
                   return zone;
           return null;
       }
@@ -538,9 +538,15 @@ namespace MXreport.Controls
       {
           case HotZoneAction.GroupLogicalOperator:
               ReverseLogicalOperator(ref group.LogicalOperator);
+              Invalidate();
+              if (AfterValueChanged != null)
+                  AfterValueChanged(this, new EventArgs());
               break;
           case HotZoneAction.ClauseLogicalOperator:
               ReverseLogicalOperator(ref currentConditionClause.LogicalOperator);
+              Invalidate();
+              if (AfterValueChanged != null)
+                  AfterValueChanged(this, new EventArgs());
               break;
           case HotZoneAction.ClauseOperator:
           case HotZoneAction.ClauseValue:
@@ -555,7 +561,7 @@ namespace MXreport.Controls
     /// </summary>
     protected override void OnMouseDown(MouseEventArgs e)
     {            
-        HotZone hz = this.hotZones.GetZoneAtPosition(e.Location);
+        HotZone hz = this.hotZones.GetZoneAtPosition(e.Location, IndexFromPoint(e.Location));
         if (((Control.ModifierKeys & (Keys.Shift | Keys.Control)) == 0) && (hz != null) && (e.Button == MouseButtons.Left)) 
             HotZoneClicked(hz);
         else
