@@ -699,6 +699,7 @@ namespace MXreport
 
                 lbConditions.Conditions.CleanUp();
                 lbConditions.RefreshData();
+                SetModifiedWithRefresh();
             } 
         }
         
@@ -1135,7 +1136,7 @@ namespace MXreport
                 // but PlainColumns holds only plain columns, so the grouped count is subtracted.
                 // With 2 grouped columns, a drop at grid index 4 lands at PlainColumns index 2. A
                 // drop at grid index 0 gives -2, and the column is appended instead.
-                if (index - groupedCount < -1)
+                if (index - groupedCount < 0)
                 {
                     index = -1;
                     groupedCount = 0;
@@ -1580,16 +1581,15 @@ namespace MXreport
 		}
 
         /// <summary>
-        /// Complete conditions start the background load. Otherwise an empty builder lets the grid
-        /// show the columns, and the refresh is left pending.
+        /// Complete conditions start the background load. Where no load starts (incomplete
+        /// conditions, or no grouped columns) an empty builder lets the grid show the columns, and
+        /// the refresh is left pending.
         /// </summary>
         private void EditReportForm_Shown(object sender, EventArgs e)
         {
             if (Template.CheckConditions())
-            {
                 RefreshResultTable(false);
-            }
-            else
+            if (threadContext == null)
             {
                 PendingRefresh = ReportDataView.RefreshMethod.FullRefresh;
                 builder = new ReportBuilder(Template);
