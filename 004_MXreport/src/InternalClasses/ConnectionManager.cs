@@ -565,13 +565,15 @@ namespace MXreport.InternalClasses
 		{
 			GD.Instance.ConnectionManager.DbMutexLock(GD.Instance.ConnectionManager.MxConnection);
 
-			if (connection == null)
-				connection = CreateOpenedConnection();
+			bool ownConnection = connection == null;
 
 			DataTable dataTable;
 
 			try
 			{
+				if (ownConnection)
+					connection = CreateOpenedConnection();
+
 				MySqlCommand cmd = new MySqlCommand(query, connection);
 				cmd.CommandTimeout = GD.Instance.ConnectionManager.CommandTimeout;
 				MySqlDataAdapter adp = new MySqlDataAdapter(cmd);
@@ -580,6 +582,8 @@ namespace MXreport.InternalClasses
 			}
 			finally
 			{
+				if (ownConnection && connection != null)
+					connection.Dispose();
 				GD.Instance.ConnectionManager.DbMutexRelease(GD.Instance.ConnectionManager.MxConnection);
 			}
 
