@@ -17,10 +17,11 @@ namespace MXreport
             // Declared outside the try so the finally can dispose it even when creation or parsing
             // throws; it stays null if creation fails.
             Mutex reportAppMutex = null;
+            bool ownsReportAppMutex = false;
 
             try
             {
-                reportAppMutex = SysUtils.CreateGlobalMutex(true, "MXreportApplicationGlobalMutex");
+                reportAppMutex = SysUtils.CreateGlobalMutex(false, "MXreportApplicationGlobalMutex");
 
                 //Parse the command line
                 if (!CommandLineParser.Instance.Parse(args))
@@ -33,7 +34,7 @@ namespace MXreport
 
                 //Run the application if a new instance is enforced or no other instance holds the global mutex.
                 if (CommandLineParser.Instance.ParamExists(CommandLineHelper.ParamNames.EnforceNewInstance) ||
-                    reportAppMutex.WaitOne(TimeSpan.Zero, true))
+                    (ownsReportAppMutex = reportAppMutex.WaitOne(TimeSpan.Zero, true)))
                 {
                     // Run executes while the mutex is held (unless a new instance was enforced),
                     // so the mutex is disposed only after the main window closes.
@@ -56,9 +57,11 @@ namespace MXreport
             }
             finally
             {
-                // Disposing releases the handle; no explicit ReleaseMutex is called on this path.
+                // Ownership taken by WaitOne is released before disposing the handle.
                 if (reportAppMutex != null)
                 {
+                    if (ownsReportAppMutex)
+                        reportAppMutex.ReleaseMutex();
                     reportAppMutex.Dispose();
                 }
             }
