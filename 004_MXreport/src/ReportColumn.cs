@@ -70,7 +70,7 @@ namespace MXreport {
         [System.ComponentModel.TypeConverter(typeof(MXreport.Controls.DropDownBoxConvertor))]
         public string CSFDisplayName
         {
-            get { return EnumUtils.GetDescription<CallSummaryFunctionEnum>(xmlCallSummaryFunction); }
+            get { return EnumUtils.GetDescription<CallSummaryFunctionEnum>(XmlCallSummaryFunction); }
             set { XmlCallSummaryFunction = EnumUtils.FromDescription<CallSummaryFunctionEnum>(value); }
         }
 
