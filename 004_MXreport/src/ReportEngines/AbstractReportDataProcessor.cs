@@ -200,12 +200,19 @@ namespace MXreport.ReportEngines
                 {
                     var cmd = myDataAdapter;
                     var cancel = cmd.SelectCommand.BeginExecuteReader();
-                    // Polling every 100 ms lets a cancellation stop the wait; it throws
-                    // CanceledException without ending the pending reader.
+                    // Polling every 100 ms lets a cancellation stop the wait; it cancels the
+                    // query, ends and closes the pending reader, then throws CanceledException.
                     while (cancel.IsCompleted == false)
                     {
                         if (Engine.Cancelled)
                         {
+                            try
+                            {
+                                cmd.SelectCommand.Cancel();
+                                cmd.SelectCommand.EndExecuteReader(cancel)?.Close();
+                            }
+                            catch
+                            { }
                             throw new CanceledException();
                         }
                         Thread.Sleep(100);
