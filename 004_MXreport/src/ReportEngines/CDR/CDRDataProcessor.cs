@@ -542,8 +542,8 @@ namespace MXreport.ReportEngines.CDR
             HashSet<string> userIds = Template.GetSpecifiedUserIds();
             foreach (SmartRow row in t.Rows)
             {
-                // Throws if the field is DBNull, because the cast to string fails.
-                string[] values = SplitValues((string)row[field]);
+                // A DBNull field is treated as an empty string.
+                string[] values = SplitValues(row[field] as string ?? String.Empty);
 
                 // With two values the first is the caller and the second the recipient. A side
                 // whose user ID is not in the specified set is cleared; an empty second value then
