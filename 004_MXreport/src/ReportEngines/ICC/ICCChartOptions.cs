@@ -58,13 +58,13 @@ namespace MXreport.ReportEngines.ICC {
 
 
         /// <summary>
-        /// Resolved on each read by matching the grouped column's element name; null when
+        /// Resolved on each read by matching the grouped column's alias or element name; null when
         /// CategoryName is empty or nothing matches.
         /// </summary>
         internal ReportColumn Category {
             get { return
                  string.IsNullOrEmpty(CategoryName) ? null :
-                 Template.GroupedColumns.Find(c => c.Element.Name == CategoryName);
+                 Template.GroupedColumns.Find(c => c.ColumnAlias == CategoryName || c.Element.Name == CategoryName);
             }
         }
 
