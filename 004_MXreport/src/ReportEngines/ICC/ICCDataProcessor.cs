@@ -392,6 +392,7 @@ namespace MXreport.ReportEngines.ICC
             // then used instead.
             if (minEndDate.Year < 2000)
             {
+                DateTime dataMinDate = DateTime.MaxValue;
                 foreach (SmartRow row in t.Rows)
                 {
                     foreach (string dateField in dateFields)
@@ -400,12 +401,17 @@ namespace MXreport.ReportEngines.ICC
                         if (row[dateField] is DateTime)
                         {
                             DateTime rowDate = (DateTime)row[dateField];
-                            if (rowDate < minEndDate)
+                            if (rowDate < dataMinDate)
                             {
-                                minEndDate = rowDate;
+                                dataMinDate = rowDate;
                             }
                         }
                     }
+                }
+
+                if (dataMinDate != DateTime.MaxValue)
+                {
+                    minEndDate = dataMinDate;
                 }
             }
 
