@@ -57,7 +57,7 @@ namespace MXreport.ReportEngines.ICC {
         } else {
           Debug.Assert(col != null);
           int curIndex = GroupedColumns.IndexOf(col);
-          if (curIndex != GroupedColumns.Count - 1)
+          if (curIndex != 0)
             ListUtils.Move<ReportColumn>(GroupedColumns, curIndex, 0);
         }
       }
