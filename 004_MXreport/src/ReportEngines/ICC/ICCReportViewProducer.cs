@@ -225,9 +225,8 @@ namespace MXreport.ReportEngines.ICC
         table.Rows.Add(headers[i]);
       }
 
-      // Two rows repeat on each page whatever headerRowCount is, so counts other than 2 repeat
-      // only part of the header or spill into data rows.
-      table.FixedRows = Template.ShowTableHeadersOnEachPage? 2 : 0;
+      // All header rows repeat on each page.
+      table.FixedRows = Template.ShowTableHeadersOnEachPage? headerRowCount : 0;
 
       AddTableColumn(table, "col_group_titles");
       // Добавляем первую колонку (групы строк)
@@ -757,7 +756,7 @@ namespace MXreport.ReportEngines.ICC
               pointValue = string.Empty;
             // Values follow the grouping columns and the category column in the detail table.
             object value = row[colIndex + EntityLevel + 1];
-            double dblVal = ObjectValue.ObjectToDouble(value);
+            double dblVal = value is decimal ? (double)(decimal)value : ObjectValue.ObjectToDouble(value);
 
             pointValue = cell.FormatValue(value);
             if (ChartOptions.Type != ChartType.Pie)
