@@ -29,13 +29,14 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
         }
 
         /// <summary>
-        /// Shallow copy: items are shared with the source, so title or Enabled edits made through
-        /// the copy reach the original.
+        /// Deep copy: each item is copied, so title or Enabled edits made through the copy do not
+        /// reach the original.
         /// </summary>
         internal CallDirectionItemCollection Clone()
         {
             CallDirectionItemCollection clonedCollection = new CallDirectionItemCollection();
-            clonedCollection.AddRange(ToArray());
+            foreach (CallDirectionItem item in this)
+                clonedCollection.Add(item.Direction, item.Title, item.Enabled);
             return clonedCollection;
         }
 
