@@ -226,10 +226,11 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
             row[colName] = row.AsInt(ComposedOf_Column);
             break; 
           case AggregateFunction.Percent:
-            // With no RelativeTo time the percentage cell keeps its previous value instead of
+            // With no RelativeTo time the percentage cell is set to zero instead of
             // dividing by zero.
             if (relTo == 0)
             {
+              row[colName] = 0f;
               continue;
             }            
             // Stored as a fraction: 1800 seconds out of 7200 gives 0.25.
