@@ -182,6 +182,8 @@ namespace MXreport.ReportEngines
                 dest = tsTable;
                 return;
             }
+            if (tsTable == null)
+                return;
             SmartTable result = dest.Clone();
             result.Columns.Add(column.ColumnAlias, typeof(DateTime));
             int ts = 0;
