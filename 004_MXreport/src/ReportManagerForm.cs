@@ -325,6 +325,8 @@ namespace MXreport
             }
             else
             {
+                if (selectedTemplate == null)
+                    return;
                 selectedTemplate.CurrentPath = SelectedNodeInfo.FullPath;            
 
                 //if this report is already open, here is the check
@@ -735,6 +737,9 @@ namespace MXreport
                 MessageBoxExManager.DeleteMessageBox("movereports_overwrite");
                 foreach (var node in nodes)
                 {
+                    // An item cannot be moved into itself, below itself, or where it already is.
+                    if (destinationNode == node.Parent || IsNodeOrDescendant(node, destinationNode))
+                        continue;
                     var fullpath = ReportNodeInfo.ByNode(node).FullPath;
                     var destPath = ReportNodeInfo.ByNode(destinationNode).FullPath + "\\" + System.IO.Path.GetFileName(fullpath);
 
@@ -767,8 +772,11 @@ namespace MXreport
                                 // delete existing first
                                 if (File.Exists(destPath))
                                     File.Delete(destPath);
+                                // A folder that holds the dragged item is not deleted to make room for it.
+                                if (fullpath.StartsWith(destPath + "\\", StringComparison.OrdinalIgnoreCase))
+                                    continue;
                                 if (Directory.Exists(destPath))
-                                    Directory.Delete(destPath);
+                                    Directory.Delete(destPath, true);
                                 // the destination already has a node with that name
                                 Directory.Move(fullpath, destPath);
                                 UpdateReportDb(fullpath, destPath);
@@ -785,6 +793,16 @@ namespace MXreport
                     destinationNode.Nodes.Add(node);
                 }
             }
+        }
+
+        private static bool IsNodeOrDescendant(TreeNode node, TreeNode candidate)
+        {
+            for (var n = candidate; n != null; n = n.Parent)
+            {
+                if (n == node)
+                    return true;
+            }
+            return false;
         }
 
         void actImport_Execute(object sender, EventArgs e)
