@@ -401,6 +401,7 @@ namespace MXreport.Scheduler.Forms
                 // a saved condition.
                 if (cc.Element.IsGlobalDateSpan) continue;
                 int index = elementNames.FindAll(x => x == cc.ElementName).Count;
+                elementNames.Add(cc.ElementName);
                 if (rc.Conditions.FindByElement(cc.ElementName, index) == null)
                 {
                     return "Conditions not set";
@@ -506,6 +507,7 @@ namespace MXreport.Scheduler.Forms
                     else
                     {
                         int index = elementNames.FindAll(x => x == cc.ElementName).Count;
+                        elementNames.Add(cc.ElementName);
                         ReportCondition c = rc.Conditions.FindByElement(cc.ElementName, index);
                         if (c != null)
                         {
