@@ -22,9 +22,14 @@ namespace MXreport.TemplateElements
 
         public CallSummaryFunction() { }
         /// <summary>
-        /// MemberwiseClone shares the RequiredElements list and the evaluator with the original.
+        /// MemberwiseClone shares the RequiredElements list with the original; the clone gets its own evaluator.
         /// </summary>
-        public object Clone() { return MemberwiseClone(); }
+        public object Clone()
+        {
+            CallSummaryFunction c = (CallSummaryFunction)MemberwiseClone();
+            c.evaluator = this.evaluator == null ? null : CallSummaryEvalCreator.Create(this.func);
+            return c;
+        }
 
         private CallSummaryEvaluatorBase evaluator;
         [XmlAttribute("Name")]
