@@ -25,9 +25,11 @@ namespace MXreport.TemplateElements
 
             ce.reportTemplate = rt;
 
-            // X comes from grouped columns and Y from plain columns, each matched by alias.
-            ce.ColumnX = rt.GroupedColumns.FindColumnByAlias(xChart.SafeAttribute("ColumnX"));
-            ce.ColumnY = rt.PlainColumns.FindColumnByAlias(xChart.SafeAttribute("ColumnY"));
+            // X comes from grouped columns and Y from plain columns, each matched by alias or name.
+            ce.ColumnX = rt.GroupedColumns.FindColumnByAlias(xChart.SafeAttribute("ColumnX"))
+                ?? rt.GroupedColumns.FirstOrDefault(c => c.Name == xChart.SafeAttribute("ColumnX"));
+            ce.ColumnY = rt.PlainColumns.FindColumnByAlias(xChart.SafeAttribute("ColumnY"))
+                ?? rt.PlainColumns.FirstOrDefault(c => c.Name == xChart.SafeAttribute("ColumnY"));
 
             if (ce.ColumnY != null)
                 ce.AggregateY = ce.ColumnY.Footer.Checked().Find(a => a.Formatted == xChart.SafeAttribute("Function"));
