@@ -221,20 +221,26 @@ namespace MXreport.TemplateElements
 					case RelativeDate.ThisWeek:
 						// DayOfWeek counts Sunday as 0, so this lands on the following Sunday.
 						// With Sunday as the culture's first day, one day is taken back to
-						// Saturday. For a Wednesday the 10th, the range is Mon 8th to Sun 14th, or
+						// Saturday; otherwise on a Sunday seven days are taken back, to today.
+						// For a Wednesday the 10th, the range is Mon 8th to Sun 14th, or
 						// Sun 7th to Sat 13th.
 						DateTime weekEnd_du = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
 						if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 							weekEnd_du = weekEnd_du.AddDays(-1);
+						else if( _today.DayOfWeek == DayOfWeek.Sunday )
+							weekEnd_du = weekEnd_du.AddDays(-7);
 						DateTime weekStart_du = weekEnd_du.AddDays(-6);
 						return weekStart_du.ToShortDateString() + " - " + weekEnd_du.ToShortDateString();
 					case RelativeDate.LastWeek:
 						// Subtracting DayOfWeek gives the last Sunday before today, or today
-						// itself if today is Sunday. For Wednesday the 10th this gives Mon 1st to
+						// itself if today is Sunday, when seven days are taken back unless the
+						// week starts on Sunday. For Wednesday the 10th this gives Mon 1st to
 						// Sun 7th.
 						DateTime weekEnd_Lastdu = _today.AddDays( -( (int)_today.DayOfWeek ) );
 						if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 							weekEnd_Lastdu = weekEnd_Lastdu.AddDays(-1);
+						else if( _today.DayOfWeek == DayOfWeek.Sunday )
+							weekEnd_Lastdu = weekEnd_Lastdu.AddDays(-7);
 						DateTime weekStart_Lastdu = weekEnd_Lastdu.AddDays(-6);
 						return weekStart_Lastdu.ToShortDateString() + " - " + weekEnd_Lastdu.ToShortDateString();
 					case RelativeDate.ThisMonth:
@@ -316,6 +322,8 @@ namespace MXreport.TemplateElements
 					DateTime weekEnd_du = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
 					if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 						weekEnd_du = weekEnd_du.AddDays( -1 );
+					else if( _today.DayOfWeek == DayOfWeek.Sunday )
+						weekEnd_du = weekEnd_du.AddDays( -7 );
 					DateTime weekStart_du = weekEnd_du.AddDays( -6 );
 					
 					s += String.Format( "Date(#field#) BETWEEN '{0}' AND '{1}'",
@@ -325,6 +333,8 @@ namespace MXreport.TemplateElements
 					DateTime weekEnd = _today.AddDays( -( (int)_today.DayOfWeek ) );
 					if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 						weekEnd = weekEnd.AddDays( -1 );
+					else if( _today.DayOfWeek == DayOfWeek.Sunday )
+						weekEnd = weekEnd.AddDays( -7 );
 					DateTime weekStart = weekEnd.AddDays( -6 );
 
 					s += String.Format( "Date(#field#) BETWEEN '{0}' AND '{1}'",
@@ -458,12 +468,16 @@ namespace MXreport.TemplateElements
 					endDate = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
 					if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 						endDate = endDate.AddDays( -1 );
+					else if( _today.DayOfWeek == DayOfWeek.Sunday )
+						endDate = endDate.AddDays( -7 );
 					beginDate = endDate.AddDays( -6 );
 					break;
 				case RelativeDate.LastWeek:
 					endDate = _today.AddDays( -( (int)_today.DayOfWeek ) );
 					if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
 						endDate = endDate.AddDays( -1 );
+					else if( _today.DayOfWeek == DayOfWeek.Sunday )
+						endDate = endDate.AddDays( -7 );
 					beginDate = endDate.AddDays( -6 );
 					break;
 				case RelativeDate.ThisMonth:
