@@ -110,7 +110,11 @@ namespace MXreport.TemplateElements
 
             XElement xChildGroups = xGroup.Element("ChildGroups");
             if (xChildGroups != null)
+            {
                 grp.Children = ConditionClauseGroupCollection.FromXElement(xChildGroups, rt, grp);
+                foreach (ConditionClauseGroup child in grp.Children)
+                    child.siblings = grp.Children;
+            }
 
             // Assigned last so the group is fully built before the Parent setter adds it to the
             // parent's children.
