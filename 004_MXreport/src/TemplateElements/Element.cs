@@ -292,8 +292,8 @@ namespace MXreport.TemplateElements
             }
             foreach (PropertyInfo fi in this.GetType().GetProperties())
             {
-                // Reading a getter such as SelectionField runs macro substitution, so the value
-                // copied may already have its macros replaced.
+                // Reading a getter such as SelectionField runs macro substitution, so the stored
+                // text is copied for those properties instead.
                 bool needToSet = fi.CanWrite && fi.CanRead;
                 foreach (object obj in fi.GetCustomAttributes(false))
                     if (obj is XmlIgnoreAttribute)
@@ -302,7 +302,18 @@ namespace MXreport.TemplateElements
                         break;
                     }
                 if (needToSet && fi.GetValue(dst, null) == null)
-                    fi.SetValue(dst, fi.GetValue(this, null), null);
+                    fi.SetValue(dst, GetStoredValue(this, fi), null);
+            }
+        }
+
+        private static object GetStoredValue(Element e, PropertyInfo fi)
+        {
+            switch (fi.Name)
+            {
+                case nameof(SelectionField): return e.selectionField;
+                case nameof(ConditionField): return e.conditionField;
+                case nameof(ConditionField2): return e.conditionField2;
+                default: return fi.GetValue(e, null);
             }
         }
         public Element()
