@@ -20,8 +20,8 @@ namespace MXreport.TemplateElements
                 RelativePath = relativePath;
                 using (TextReader reader = new StreamReader(fullpath))
                 {
-                    // Modified also takes the creation time, so the two stamps are always equal.
-                    Modified = File.GetCreationTimeUtc(fullpath);
+                    // Modified takes the last write time and Created the creation time.
+                    Modified = File.GetLastWriteTimeUtc(fullpath);
                     Created = File.GetCreationTimeUtc(fullpath);
                     XmlContents = reader.ReadToEnd();
                 }
