@@ -88,7 +88,7 @@ namespace MXreport.ValueEditors {
 				System.DateTime dt = System.DateTime.Parse (value);
 				// Formats as a fixed invariant-style pattern so the SQL text does not depend on
 				// the display culture.
-				return dt.ToString ("yyyy-MM-dd HH:mm:ss");
+				return dt.ToString ("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
