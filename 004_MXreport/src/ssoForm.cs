@@ -46,14 +46,9 @@ namespace MXreport
                 {
                     return;
                 }
-                // Success needs both a successful navigation and status 200; anything else at this
-                // page ends in Abort.
-                if (ev.IsSuccess && ev.HttpStatusCode == 200)
-                {
-                    DialogResult = DialogResult.OK;
-                    Close();
-                    return;
-                }
+                // Success needs a successful navigation, status 200 and no error in the page body;
+                // anything else at this page ends in Abort.
+                bool ssoFailed = !(ev.IsSuccess && ev.HttpStatusCode == 200);
                 // SSO display error in DOM and 200 reply status
                 try
                 {
@@ -67,16 +62,26 @@ namespace MXreport
                     SsoErrorResponse errorResponse = JsonToObject<SsoErrorResponse>(json);
                     if (errorResponse != null && errorResponse.error?.msg != null)
                     {
+                        ssoFailed = true;
                         Logger.Error("SSO Error: " + errorResponse.error.msg);
                     }
-                    else
+                    else if (ssoFailed)
                     {
                         Logger.Error("SSO Error: Unknown response");
                     }
                 }
                 catch (Exception exc)
                 {
-                    Logger.Error("JSON parsing error: " + exc);
+                    if (ssoFailed)
+                    {
+                        Logger.Error("JSON parsing error: " + exc);
+                    }
+                }
+                if (!ssoFailed)
+                {
+                    DialogResult = DialogResult.OK;
+                    Close();
+                    return;
                 }
                 DialogResult = DialogResult.Abort;
                 Close();
