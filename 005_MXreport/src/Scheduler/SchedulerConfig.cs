@@ -129,11 +129,11 @@ namespace MXreport.Scheduler
             {
                 foreach (var report in t.Reports)
                 {
-                    // Matches by prefix, but Replace swaps every occurrence of oldPath in the
-                    // path, not only the leading one. Returns true if any report changed.
+                    // Matches by prefix and swaps only the leading oldPath in the path.
+                    // Returns true if any report changed.
                     if (report.ReportPath.StartsWith(oldPath))
                     {
-                        report.ReportPath = report.ReportPath.Replace(oldPath, newPath);
+                        report.ReportPath = newPath + report.ReportPath.Substring(oldPath.Length);
                         result = true;
                     }
                 }
