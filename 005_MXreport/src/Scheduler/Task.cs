@@ -134,7 +134,7 @@ namespace MXreport.Scheduler
                                 new XAttribute("name",                      Name),
                                 new XAttribute("active",                    Active),
                                 new XAttribute("connection",                $"{Connection}"),
-                                new XAttribute("connectionId",              $"{Connection.ConnectionId}"),
+                                new XAttribute("connectionId",              $"{Connection?.ConnectionId}"),
                                 new XAttribute("duration",                  TriggerPeriodicity),
                                 new XAttribute("dayOfWeek",                 DayOfWeek),
                                 new XAttribute("dayOfMonth",                DayOfMonth),
@@ -142,7 +142,7 @@ namespace MXreport.Scheduler
                                 new XAttribute("month",                     Month),
                                 new XAttribute("time",                      Time.ToString()),
                                 new XAttribute("localStoragePath",          LocalStoragePath),
-                                new XAttribute("emails",                    Emails),
+                                new XAttribute("emails",                    Emails ?? String.Empty),
                                 new XAttribute("output",                    OutputFormatsAsString())
                                 );
             // These ids are written only when set, which matches the null result of the lookup
