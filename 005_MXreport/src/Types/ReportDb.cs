@@ -33,10 +33,14 @@ namespace MXreport.Types
             // the machine take turns reading the file. Sync runs only when the loaded list is
             // empty, so a non-empty file is returned as read.
             var mutex = new Mutex(false, MutexName);
+            bool acquired = false;
 
             try
             {
-                mutex.WaitOne(10000); 
+                try { acquired = mutex.WaitOne(10000); }
+                catch( AbandonedMutexException ) { acquired = true; throw; }
+                if( !acquired )
+                    throw new ApplicationException(String.Format("Timed out waiting for access to {0}", FileName));
                 // keep trying for a long while, to let another thread to finish this work (synchronization) and release it
 
                 ReportDb db = CreateFromFile(root);
@@ -61,7 +65,8 @@ namespace MXreport.Types
             }
             finally
             {
-                mutex.ReleaseMutex();
+                if( acquired )
+                    mutex.ReleaseMutex();
             }
         }
 
@@ -76,10 +81,14 @@ namespace MXreport.Types
             ReportDb reportsDb;
 
             Mutex syncMutex = new Mutex(false, MutexName);
+            bool acquired = false;
 
             try
             {
-                syncMutex.WaitOne(10000);
+                try { acquired = syncMutex.WaitOne(10000); }
+                catch( AbandonedMutexException ) { acquired = true; throw; }
+                if( !acquired )
+                    throw new ApplicationException(String.Format("Timed out waiting for access to {0}", FileName));
                 // Only reads the file without syncing; the lookup runs on this copy after the
                 // mutex is released.
                 reportsDb = CreateFromFile(GlobalConstants.RootReportsPath);
@@ -87,7 +96,8 @@ namespace MXreport.Types
             finally
             {
                 // At the end, release.
-                syncMutex.ReleaseMutex();
+                if( acquired )
+                    syncMutex.ReleaseMutex();
             }
 
             return reportsDb.GetPathById(id);
