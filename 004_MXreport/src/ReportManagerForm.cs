@@ -479,10 +479,11 @@ namespace MXreport
                 foreach (var item in GD.Instance.ReportsDb)
                 {
                     // This is a prefix match, so renaming or moving a folder rewrites the stored
-                    // path of every report beneath it. The match ignores case.
+                    // path of every report beneath it; only the leading part is swapped. The match
+                    // ignores case.
                     if (item.Path.StartsWith(oldFullPath, StringComparison.OrdinalIgnoreCase))
                     {
-                        item.Path = item.Path.Replace(oldFullPath, newFullPath);
+                        item.Path = newFullPath + item.Path.Substring(oldFullPath.Length);
                     }
                 }
                 GD.Instance.ReportsDb.Save();
