@@ -82,11 +82,11 @@ namespace MXreport.Tests
     }
 
     ReportTemplate Template => editor.Template;
-    T Get<T>(string field) => (T)typeof(EditReportForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+    T Get<T>(string field, EditReportForm form = null) => (T)typeof(EditReportForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form ?? editor);
     void Do(string action) => Get<Cyronex.UI.Actions.Action>(action).DoExecute();
     static void Raise(Control c, string method, EventArgs e) =>
       c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-    static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+    internal static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
     Element Element(string name) => Template.ReportType.FindElementByName(name);
 
     /// <summary>Has the next modal dialog of type <typeparamref name="T"/> answered by <paramref name="answer"/>, within <paramref name="run"/>.</summary>
@@ -158,6 +158,26 @@ namespace MXreport.Tests
       Assert.Equal(new[] { "RECIPIENT", "DURATION" }, Columns(Template.PlainColumns));
       Assert.Equal(new[] { "Recipient number", "Talk time" }, data.Columns.Select(c => c.Header));
       Assert.True(Get<Cyronex.UI.Actions.Action>("actSave").Enabled);
+    }
+
+    [Fact]
+    public void AFieldIsAddedToATemplateWithItsPeriodButNoGrouping()
+    {
+      // A call-centre template without the grand total: with nothing grouped, opening it asks for a
+      // grouping instead of loading.
+      string iccPath = Path.Combine(Folder, "Call centre.parent_zrt");
+      File.WriteAllText(iccPath, @"<Template ReportViews='Summary' UseDefaultPageSettings='true' Title='Call centre' ReportType='ICC'>
+        <Columns /><Chart Type='None' /><ShowGrandTotal>false</ShowGrandTotal>
+        <Conditions><Group Name='A' LogicalOperator='loNone'><Clauses>
+          <Clause LogicalOperator='loNone' UseAsParameter='true' Element='GLOBAL_DATE_SPAN' Operator='relativeDate'><Values><Value>Yesterday</Value></Values></Clause>
+        </Clauses><ChildGroups /></Group></Conditions></Template>");
+      var other = new EditReportForm { Template = ReportTemplate.CreateFromFile(iccPath, GD.Instance.Schema) };
+      Answer<Form>(() => { other.Show(host.Controls.OfType<DockPanel>().Single()); Application.DoEvents(); }, f => { });
+
+      var fields = Get<TreeView>("tvElements", other);
+      fields.SelectedNode = fields.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => (n.Tag as Element)?.Name == "CALLBACK_REQUESTS");
+      Get<Button>("btnAddFields", other).PerformClick();
+      Assert.Equal(new[] { "CALLBACK_REQUESTS" }, Columns(other.Template.PlainColumns));
     }
 
     [Fact]

@@ -74,6 +74,15 @@ namespace MXreport.Tests
     }
 
     [Fact]
+    public void AGrandTotalColumnSavedLastStillTotalsOutermost()
+    {
+      Retrieved(out var data);
+      Retrieved(out var grandTotalLast, ByGroupAndAgent.Replace("<Column Name='CALLS' />", "<Column Name='GRAND_TOTAL' Grouped='true' /><Column Name='CALLS' />"));
+      Assert.Equal(TestDb.Rows(data.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "AGENT", "CALLS$id_01$Total"),
+        TestDb.Rows(grandTotalLast.Tables["icc"], "SYS_LEVEL", "ACD_GROUP", "AGENT", "CALLS$id_01$Total"));
+    }
+
+    [Fact]
     public void TalkTimeGivesEachAgentsHandlingTimeFromTheCallsAndTheWrapUp()
     {
       Retrieved(out var data, ByGroupAndAgent.Replace("<Column Name='QUEUESIZE' />", "<Column Name='TALK_TIME' />"));

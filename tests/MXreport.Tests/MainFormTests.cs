@@ -153,6 +153,33 @@ namespace MXreport.Tests
     }
 
     [Fact]
+    public void ADroppedFolderReplacesAFullOneOfItsNameButNeverItselfOrAFolderHoldingIt()
+    {
+      File.WriteAllText(Directory.CreateDirectory(Folder + "\\Reports").FullName + "\\New.frx", "<Report/>");
+      File.WriteAllText(Directory.CreateDirectory(Folder + "\\MXAdmin\\Reports\\MXAdmin").FullName + "\\Old.frx", "<Report/>");
+      manager.LoadTemplateList();
+      Func<Form, bool> yes = f =>
+      {
+        var button = EditorTests.All(f).OfType<Button>().FirstOrDefault(b => b.Text == "Yes!");
+        button?.PerformClick();
+        return button != null;
+      };
+
+      // Onto itself and onto the folder it is in, nothing moves and nothing is asked.
+      Drop(Node("\\Reports"), Node("\\Reports"));
+      Drop(Node("\\Reports"), Node(""));
+      Assert.True(File.Exists(Folder + "\\Reports\\New.frx"));
+      // The folder that holds the dragged one is not deleted to make room for it.
+      AnsweringOk(() => Drop(Node("\\MXAdmin\\Reports\\MXAdmin"), Node("")), yes);
+      Assert.True(File.Exists(Folder + "\\MXAdmin\\Reports\\MXAdmin\\Old.frx"));
+
+      AnsweringOk(() => Drop(Node("\\Reports"), Node("\\MXAdmin")), yes);
+      Assert.True(File.Exists(Folder + "\\MXAdmin\\Reports\\New.frx"));
+      Assert.False(Directory.Exists(Folder + "\\MXAdmin\\Reports\\MXAdmin"));
+      Assert.False(Directory.Exists(Folder + "\\Reports"));
+    }
+
+    [Fact]
     public void AfterARenameAndAMoveTheReportStoreKeepsTheIdUnderTheNewPath()
     {
       Guid id = GD.Instance.ReportsDb.GetIdByPath(Path.GetFullPath(Folder + "\\Calls.frx"));

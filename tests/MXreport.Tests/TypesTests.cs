@@ -79,6 +79,21 @@ namespace MXreport.Tests
       Assert.Same(task, cfg.FindTaskWithFtp(cfg.FtpServers[0]));
       Assert.Equal(587u, cfg.SmtpSettings.Port);
     }
+
+    [Fact]
+    public void ANewTaskWithoutConnectionOrEmailsIsSavedAndLoadsBack()
+    {
+      string file = Path.Combine(TypesTestFiles.NewFolder(), "Scheduler.xml");
+      File.WriteAllText(file, OldConfig);
+      var cfg = SchedulerConfig.CreateFromFile(file, TimeZoneInfo.Utc, null);
+      cfg.Tasks.Add(new Task("New task", TimeZoneInfo.Utc, null));
+
+      cfg.Save();
+
+      var task = SchedulerConfig.CreateFromFile(file, TimeZoneInfo.Utc, null).Tasks.Single(t => t.Name == "New task");
+      Assert.Null(task.Connection);
+      Assert.Equal("", task.Emails);
+    }
   }
 
   public class TaskScheduleTests
