@@ -1,10 +1,10 @@
 -- Stand-in for the CDR tables of the MX's call database (cdrdb): call sessions, calls, users
--- and groups, as the CDR queries of 004_MXreport/data/db-schema.xml read them.
+-- and groups, as the CDR queries of MXreport/data/db-schema.xml read them.
 -- Loaded by stubs/db/start.sh (before schema.sql, by glob order); drops and recreates only its
 -- own tables. Sample rows are written in UTC and dated "yesterday" (08:00-15:00 UTC), so that
 -- relative-date conditions such as Yesterday or Last7Days find them.
--- Column names the code reads: 004_MXreport/src/ReportEngines/Constants.cs (struct CDR),
--- 004_MXreport/src/ReportEngines/CDR/CDRDataProcessor.cs; types: /work/shared/notes/db.md §5.
+-- Column names the code reads: MXreport/src/ReportEngines/Constants.cs (struct CDR),
+-- MXreport/src/ReportEngines/CDR/CDRDataProcessor.cs; types: /work/shared/notes/db.md §5.
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 USE cdrdb;
 SET time_zone = '+00:00';

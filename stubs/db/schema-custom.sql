@@ -1,8 +1,8 @@
 -- Stand-in for the tables the MXAdmin custom (.frx) reports read from the MX's call database (cdrdb):
 -- agent log-ins to ACD groups, user presence states and agent activity in groups. The reports'
--- SQL is in 006_CyronexReportBuilder/Reports/MXAdmin/*.frx; it also joins users, callgroups,
+-- SQL is in Cyronex.ReportBuilder/Reports/MXAdmin/*.frx; it also joins users, callgroups,
 -- groupmembers and cdr of schema-cdr.sql. Column types follow what the DataProcessors in
--- 006_CyronexReportBuilder/src/DataProcessor/MXAdmin/*.cs read (/work/shared/notes/db.md §5.4).
+-- Cyronex.ReportBuilder/src/DataProcessor/MXAdmin/*.cs read (/work/shared/notes/db.md §5.4).
 -- Loaded by stubs/db/start.sh; drops and recreates only its own tables. Sample rows are in UTC,
 -- dated "yesterday".
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;

@@ -1,10 +1,10 @@
 -- Stand-in for the call-centre (ICC) tables of the MX's call database (cdrdb): agent presence,
--- ACD queue size and callback requests, as the ICC queries 1-3 of 004_MXreport/data/db-schema.xml
+-- ACD queue size and callback requests, as the ICC queries 1-3 of MXreport/data/db-schema.xml
 -- read them (query 0, the calls, reads the cdr table of schema-cdr.sql).
 -- Loaded by stubs/db/start.sh; drops and recreates only its own tables. Sample rows are in UTC,
 -- dated "yesterday"; a presence's ENDTIME is its last second (the next state starts a second later),
 -- as PresenceQueryProcessor counts it. PRESENCE holds the BasicPresence numbers 0..11
--- (004_MXreport/src/ReportEngines/ICC/ReportElementExtenders/ICCReportElementExtenders.cs).
+-- (MXreport/src/ReportEngines/ICC/ReportElementExtenders/ICCReportElementExtenders.cs).
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 USE cdrdb;
 SET time_zone = '+00:00';

@@ -5,7 +5,7 @@
 # Existing names (e.g. "UTC") are left alone. Needs write access to the zoneinfo folder.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
-table="$here/../../007_Cyronex/src/Utils/TimeZoneManager.cs"
+table="$here/../../Cyronex/src/Utils/TimeZoneManager.cs"
 zoneinfo=${ZONEINFO_DIR:-/usr/share/zoneinfo}
 
 grep -oE '\{ "[^"]+", "001", "[^"]+" \}' "$table" | sed -E 's/\{ "([^"]+)", "001", "([^"]+)" \}/\1\t\2/' |
