@@ -244,10 +244,10 @@ namespace MXreport.SchedulerService
                                            task.FtpServer.Login,
                                            task.FtpServer.Password);
                 client.CurrentDirectory = task.FtpServer.Path;
-                client.UsePssive = task.FtpServer.UsePassive;
+                client.UsePassive = task.FtpServer.UsePassive;
 
                 // The password is masked in the log line.
-                Logger.Info(string.Format("Uploading files to ftp. Host: {0}, Login: {1}, Pass: {2}, Dir: {3}, PassiveMode: {4}", client.Hostname, client.Username, "***", client.CurrentDirectory, client.UsePssive.ToString()));
+                Logger.Info(string.Format("Uploading files to ftp. Host: {0}, Login: {1}, Pass: {2}, Dir: {3}, PassiveMode: {4}", client.Hostname, client.Username, "***", client.CurrentDirectory, client.UsePassive.ToString()));
 
                 bool success = true;
                 foreach (string filename in outputFiles)

@@ -19,9 +19,9 @@ namespace Cyronex.Utils
     public string CurrentDirectory { get; set; } = "";
 
     /// <summary>
-    /// Passive mode (the spelling is the callers').
+    /// Passive mode.
     /// </summary>
-    public bool UsePssive { get; set; } = true;
+    public bool UsePassive { get; set; } = true;
 
     public FtpClient(string hostname, string username, string password)
     {
@@ -44,7 +44,7 @@ namespace Cyronex.Utils
         var request = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + Hostname + "/" + (dir.Length > 0 ? dir + "/" : "") + Uri.EscapeDataString(remoteName)));
         request.Method = WebRequestMethods.Ftp.UploadFile;
         request.Credentials = new NetworkCredential(Username, password);
-        request.UsePassive = UsePssive;
+        request.UsePassive = UsePassive;
         request.UseBinary = true;
         using (Stream upload = request.GetRequestStream())
         using (FileStream file = File.OpenRead(localFile))
