@@ -147,10 +147,10 @@ namespace Cyronex.ReportBuilder
         /// <returns></returns>
         private ParameterCollection CreateParametersFromDefinition(ReportDefinition rDefinition)
         {
-            SetParameterVisitor visitor1 = new SetParameterVisitor(DateTimeUtils.ToDbDateTime(DateTimeUtils.Now(mxTimeZoneWin)), PredefinedParameters.GenerationTimeStamp);
-            SetParameterVisitor visitor2 = new SetParameterVisitor(mxVersion, PredefinedParameters.MXVersion);
-            SetParameterVisitor visitor3 = new SetParameterVisitor(cdrVersion, PredefinedParameters.CdrVersion);
-            SetParameterVisitor visitor4 = new SetParameterVisitor(mxTimeZone, PredefinedParameters.TimeZone);
+            SetParameterVisitor generationTimeStampVisitor = new SetParameterVisitor(DateTimeUtils.ToDbDateTime(DateTimeUtils.Now(mxTimeZoneWin)), PredefinedParameters.GenerationTimeStamp);
+            SetParameterVisitor mxVersionVisitor = new SetParameterVisitor(mxVersion, PredefinedParameters.MXVersion);
+            SetParameterVisitor cdrVersionVisitor = new SetParameterVisitor(cdrVersion, PredefinedParameters.CdrVersion);
+            SetParameterVisitor timeZoneVisitor = new SetParameterVisitor(mxTimeZone, PredefinedParameters.TimeZone);
             IParameterFactory factory = new ParameterFactory(mxTimeZoneWin, auxiliaryLists);
 
             ParameterCollection parameters = new ParameterCollection();
@@ -163,10 +163,10 @@ namespace Cyronex.ReportBuilder
                     Parameter result = factory.Create(rParameter);
 
                     // Init with predefined parameters
-                    result.Accept(visitor1);
-                    result.Accept(visitor2);
-                    result.Accept(visitor3);
-                    result.Accept(visitor4);
+                    result.Accept(generationTimeStampVisitor);
+                    result.Accept(mxVersionVisitor);
+                    result.Accept(cdrVersionVisitor);
+                    result.Accept(timeZoneVisitor);
 
                     parameters.Add(result);
                 }

@@ -1983,7 +1983,7 @@ namespace MXreport
 			this.Name = "EditReportForm";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Report";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.QueryForm_FormClosing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.EditReportForm_FormClosing);
 			this.Shown += new System.EventHandler(this.EditReportForm_Shown);
 			this.splitContainer2.Panel1.ResumeLayout(false);
 			this.splitContainer2.Panel2.ResumeLayout(false);

@@ -768,7 +768,7 @@ namespace MXreport
         /// <summary>
         /// Cancel keeps the form open, Yes saves before closing, and No closes without saving.
         /// </summary>
-        private void QueryForm_FormClosing(object sender, FormClosingEventArgs e)
+        private void EditReportForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (Modified)
                 switch (MessageBox.Show("Report was modified. Save changes?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))

@@ -821,7 +821,7 @@ namespace MXreport
             this.Name = "ReportManagerForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Report Manager";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.BuildReportForm_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ReportManagerForm_FormClosing);
             this.Shown += new System.EventHandler(this.ReportManagerForm_Shown);
             this.panel1.ResumeLayout(false);
             this.splitContainer1.Panel1.ResumeLayout(false);

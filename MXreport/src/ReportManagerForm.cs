@@ -231,7 +231,7 @@ namespace MXreport
             EnDisableControls();
         }
 
-        void BuildReportForm_FormClosing(object sender, FormClosingEventArgs e)
+        void ReportManagerForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing by the user is cancelled so the docked manager stays open. The splitter
             // position is saved on every close attempt.
@@ -402,18 +402,18 @@ namespace MXreport
             //check label length
             var root_dir = System.IO.Path.GetDirectoryName(SelectedNodeInfo.FullPath);
 
-            int max_root_dir_length  = root_dir.Length;
-            int max_file_length = e.Label.Length;
+            int root_dir_length  = root_dir.Length;
+            int file_name_length = e.Label.Length;
 
             // The directory length plus the new label must stay within 250 characters. For
             // example, a 200-character folder leaves room for a name of up to 50 characters.
-            if(max_root_dir_length+ max_file_length > 250)
+            if(root_dir_length+ file_name_length > 250)
             {
                 // The text saved in BeforeLabelEdit is restored before the edit is cancelled.
                 e.Node.Text = labelbackup;
                 e.CancelEdit = true;
                 // route name length failure
-                MessageBox.Show("Length of the report name (" + max_file_length.ToString() + " symbols) is bigger than possible ( " + (250-max_root_dir_length).ToString() + " symbols)");
+                MessageBox.Show("Length of the report name (" + file_name_length.ToString() + " symbols) is bigger than possible ( " + (250-root_dir_length).ToString() + " symbols)");
                 Refresh();
                 return;
             }
@@ -501,14 +501,14 @@ namespace MXreport
 
             string local_rep_name = this.SelectedNodeInfo.FullPath;
 
-            int len_ = local_rep_name.LastIndexOf('\\') + 1;
-            local_rep_name = local_rep_name.Substring(len_);
+            int name_start = local_rep_name.LastIndexOf('\\') + 1;
+            local_rep_name = local_rep_name.Substring(name_start);
             // The last four characters are dropped as the extension. "Reports\Sales.zrt" becomes
             // "Sales", and ".frx" names are shortened the same way.
             local_rep_name = local_rep_name.Substring(0, local_rep_name.Length - 4);
 
-            string mess_ = "MxReport UI started building the report - ";
-            GD.Instance.ConnectionManager.sManager.MXreport2MX_log_mxreport(mess_ + local_rep_name, "", 0);
+            string log_message = "MxReport UI started building the report - ";
+            GD.Instance.ConnectionManager.sManager.MXreport2MX_log_mxreport(log_message + local_rep_name, "", 0);
             try
             {
 
@@ -527,10 +527,10 @@ namespace MXreport
                 GD.Instance.ConnectionManager.sManager.MXreport2MX_log_mxreport("Error - " + ex.Message + " " + local_rep_name, "", 0);
             }
 
-            mess_ = "MxReport UI finished building the report - ";
+            log_message = "MxReport UI finished building the report - ";
             DateTime now_end = DateTime.Now;
             TimeSpan difference = now_start - now_end;
-            GD.Instance.ConnectionManager.sManager.MXreport2MX_log_mxreport(mess_ + local_rep_name, difference.ToString("mm':'ss':'ff"), 0);
+            GD.Instance.ConnectionManager.sManager.MXreport2MX_log_mxreport(log_message + local_rep_name, difference.ToString("mm':'ss':'ff"), 0);
         }
 
         /// <summary>
@@ -1023,13 +1023,13 @@ namespace MXreport
 
         private void FileWatcher_Created(object sender, FileSystemEventArgs e)
         {
-            string fl = e.FullPath;
+            string filePath = e.FullPath;
             // Tree full paths are relative to ApplicationDataPath, so the prefix is cut to look
             // the new file up in the tree.
-            string fullPath = fl.Substring(GlobalConstants.ApplicationDataPath.Length);
+            string fullPath = filePath.Substring(GlobalConstants.ApplicationDataPath.Length);
 
             // The event can arrive after the file is gone, in which case nothing is added.
-            if (!File.Exists(fl))
+            if (!File.Exists(filePath))
                 return;
 
             // A node is added only if none exists at that path yet, so templates already placed by
@@ -1037,7 +1037,7 @@ namespace MXreport
             if (tvTemplates.GetNodeByFullPath(fullPath, tvTemplates.Nodes) == null)
             {
                 ReportNodeAttributes attrs = ReportNodeAttributes.Report;
-                if ((File.GetAttributes(fl) & FileAttributes.ReadOnly) > 0)
+                if ((File.GetAttributes(filePath) & FileAttributes.ReadOnly) > 0)
                     attrs |= ReportNodeAttributes.ReadOnly;
                 var newNode = ReportNodeInfo.CreateTreeNode(Path.GetFileNameWithoutExtension(fullPath), attrs);
                 var parentNode = tvTemplates.GetNodeByFullPath(Path.GetDirectoryName(fullPath), tvTemplates.Nodes);
@@ -1103,7 +1103,7 @@ namespace MXreport
         private void tvTemplates_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
             // Keeps the original label so a rejected rename can put it back.
-            labelbackup = (string)e.Node.Text.Clone();
+            labelbackup = e.Node.Text;
         }
     }
 }

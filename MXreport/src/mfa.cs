@@ -52,26 +52,26 @@ namespace MXreport
             }
             else
             {
-                nottrust();
+                forgetTrustedDevice();
             }
             reg_key.Close();
             reg_key.Dispose();
 
             // Credentials are concatenated into JSON as they stand, so a quote or backslash in
             // them changes the JSON the server receives.
-            string Json_object1 = "{ \"userLogin\": \"" + username + "\", \"password\": \"" + password + "\"}";
+            string Json_object = "{ \"userLogin\": \"" + username + "\", \"password\": \"" + password + "\"}";
 
             content_userInitialLogin = new FormUrlEncodedContent(new[]
             {
-                    new KeyValuePair<string, string>("data", Json_object1),
+                    new KeyValuePair<string, string>("data", Json_object),
                     new KeyValuePair<string, string>("command", "login")
             });
 
             // Built even when the id is empty; it is only sent when a trusted device was loaded.
-            Json_object1 = "{ \"userLogin\": \"" + uname + "\", \"password\": \"" + passw + "\", \"trustedDeviceId\": \"" + registry_trustedDeviceId + "\"}";
+            Json_object = "{ \"userLogin\": \"" + uname + "\", \"password\": \"" + passw + "\", \"trustedDeviceId\": \"" + registry_trustedDeviceId + "\"}";
             fmOTC.content_userLoginTrusted = new FormUrlEncodedContent(new[]
             {
-                    new KeyValuePair<string, string>("data", Json_object1),
+                    new KeyValuePair<string, string>("data", Json_object),
                     new KeyValuePair<string, string>("command", "login")
             });
 
@@ -83,7 +83,7 @@ namespace MXreport
                 // through to the OTC dialog.
                 if ((MFP.detailed == "loginOTCAuthRequired") | (MFP.detailed == null))
                 {
-                    nottrust();
+                    forgetTrustedDevice();
                 }
                 if (MFP.detailed == "loginTrustedDeviceAuthRequired")      //с сервера пришел запрос на подтверждение trusted устройства
                 {
@@ -109,15 +109,15 @@ namespace MXreport
                     // Lower-case hex with no separators, e.g. bytes 0A FF become "0aff".
                     string s_keyresult = BitConverter.ToString(key_result).Replace("-", "").ToLower();
 
-                    Json_object1 = "{ \"trustedDeviceId\": \"" + registry_trustedDeviceId + "\", \"trustedDeviceCode\": \"" + s_keyresult + "\",\"authSessionToken\": \"" + MFP.authSessionToken + "\"}";
+                    Json_object = "{ \"trustedDeviceId\": \"" + registry_trustedDeviceId + "\", \"trustedDeviceCode\": \"" + s_keyresult + "\",\"authSessionToken\": \"" + MFP.authSessionToken + "\"}";
 
                     content_IDCodeToken = new FormUrlEncodedContent(new[]
                     {
                     new KeyValuePair<string, string>("session", MFP.session),
-                    new KeyValuePair<string, string>("data", Json_object1),
+                    new KeyValuePair<string, string>("data", Json_object),
                     new KeyValuePair<string, string>("command", "adm_login_mfa")
                     });
-                    MFP.OTC2(content_IDCodeToken);
+                    MFP.trustedDeviceLogin(content_IDCodeToken);
                 }
                 status = MFP.status;
             }
@@ -138,7 +138,7 @@ namespace MXreport
                 {
                     if (MFP.detailed == "loginOTCAuthRequired")
                     {
-                        nottrust();
+                        forgetTrustedDevice();
                         fmOTC.MFP = MFP;
                         // Status 3 is set before the dialog opens, so closing the dialog without
                         // OK leaves the caller with 3 rather than 1.
@@ -165,7 +165,7 @@ namespace MXreport
         /// Clears the in-memory trust state and overwrites both registry values with encrypted
         /// empty strings, so the next start takes the OTC path.
         /// </summary>
-        void nottrust()
+        void forgetTrustedDevice()
         {
             status = 0;
             MFP.success = false;
@@ -223,7 +223,7 @@ namespace MXreport
             URI = url;
         }
 
-        public void OTC2(FormUrlEncodedContent content_IDCodeToken)
+        public void trustedDeviceLogin(FormUrlEncodedContent content_IDCodeToken)
         {
             Dictionary<string, object> Json_result = (Dictionary<string, object>)PostAndGet(content_IDCodeToken);
             ResponseParser(Json_result);
@@ -312,9 +312,7 @@ namespace MXreport
         {
             foreach (KeyValuePair<string, object> myItem in Json_list)
             {
-                string Key;
-                Key = myItem.Key;
-                switch (Key)
+                switch (myItem.Key)
                 {
                     case "error":
                         // An error reply forces status 3 and takes the first element of the error
@@ -360,27 +358,27 @@ namespace MXreport
                     case "mfa":
                         // The nested mfa object carries the challenge details, including the
                         // authSessionToken needed for the OTC and device-code steps.
-                        foreach (KeyValuePair<string, object> myporperty in (Dictionary<string, object>)myItem.Value)
+                        foreach (KeyValuePair<string, object> myProperty in (Dictionary<string, object>)myItem.Value)
                         {
-                            switch (myporperty.Key)
+                            switch (myProperty.Key)
                             {
                                 case "detailed":
-                                    detailed = Convert.ToString(myporperty.Value);
+                                    detailed = Convert.ToString(myProperty.Value);
                                     break;
                                 case "authSessionToken":
-                                    authSessionToken = Convert.ToString(myporperty.Value);
+                                    authSessionToken = Convert.ToString(myProperty.Value);
                                     break;
                                 case "trustedDeviceMode":
-                                    trustedDeviceModeServer = Convert.ToBoolean(myporperty.Value);
+                                    trustedDeviceModeServer = Convert.ToBoolean(myProperty.Value);
                                     break;
                                 case "otcLength":
-                                    otcLength = Convert.ToInt32(myporperty.Value);
+                                    otcLength = Convert.ToInt32(myProperty.Value);
                                     break;
                                 case "otcResendDelay":
-                                    otcResendDelay = Convert.ToInt32(myporperty.Value);
+                                    otcResendDelay = Convert.ToInt32(myProperty.Value);
                                     break;
                                 case "trustedDeviceLifeTime":
-                                    trustedDeviceLifeTime = Convert.ToInt32(myporperty.Value);
+                                    trustedDeviceLifeTime = Convert.ToInt32(myProperty.Value);
                                     break;
                             }
                         }

@@ -22,7 +22,7 @@ namespace MXreport
             this.url = string.Format("https://{0}{1}?token={2}", address.ToString(), url, token);
             this.token = token;
             this.tokenLifetime = tokenLifetime;
-            ttime = tokenLifetime;
+            timeLeft = tokenLifetime;
             // The countdown starts here, before Load, so WebView2 start-up time counts against the
             // token lifetime.
             timer.Start();
@@ -90,22 +90,22 @@ namespace MXreport
             webView21.Source = new Uri(this.url);
         }
 
-        private int ttime = 180;
+        private int timeLeft = 180;
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            ttime--;
+            timeLeft--;
             // Closing waits until the count goes below zero, so a lifetime of 180 closes on the
             // 181st tick, about 181 seconds.
-            if (ttime < 0)
+            if (timeLeft < 0)
             {
                 timer.Stop();
-                ttime = tokenLifetime;
+                timeLeft = tokenLifetime;
                 Logger.Warning(string.Format("SSO token lifetime {0} sec expired", tokenLifetime));
                 DialogResult = DialogResult.Abort;
                 Close();
             }
-            toolStripTimerLabel.Text = string.Format("{0} sec", ttime);
+            toolStripTimerLabel.Text = string.Format("{0} sec", timeLeft);
             Application.DoEvents();
         }
         private T JsonToObject<T>(string p_Json)

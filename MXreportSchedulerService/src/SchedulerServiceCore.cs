@@ -326,20 +326,20 @@ namespace MXreport.SchedulerService
 
             // Keep the previous time so the client is told only when the next run changes.
             // firstExecTime starts at MinValue, so the first call always differs.
-            DateTime ft = firstExecTime;
+            DateTime previousExecTime = firstExecTime;
             // MaxValue is the seed for the minimum search. It is still there after the loop only
             // when no task yields an earlier time.
             firstExecTime = DateTime.MaxValue;
             foreach (Task task in config.Tasks)
             {
-                DateTime nt = task.GetNextExecutionTime(startTime);
-                Logger.Info("Next execution time for task: [" + task.Name + "] is " + nt.ToString());
-                if (nt < firstExecTime)
-                    firstExecTime = nt;
+                DateTime nextTime = task.GetNextExecutionTime(startTime);
+                Logger.Info("Next execution time for task: [" + task.Name + "] is " + nextTime.ToString());
+                if (nextTime < firstExecTime)
+                    firstExecTime = nextTime;
             }
 
             //if service is not paused and the next execution time has changed
-            if (!isPaused && ft != firstExecTime)
+            if (!isPaused && previousExecTime != firstExecTime)
                 ClientLogNextTaskExecutionTime();
 
             //if no tasks to execute

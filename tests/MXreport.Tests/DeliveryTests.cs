@@ -60,10 +60,10 @@ namespace MXreport.Tests
 
     void StartStandIn(string program, string args, int port)
     {
-      var stubs = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-      while (!Directory.Exists(Path.Combine(stubs.FullName, "stubs")))
-        stubs = stubs.Parent;
-      standIns.Add(Process.Start(new ProcessStartInfo(program, args) { UseShellExecute = false, WorkingDirectory = Path.Combine(stubs.FullName, "stubs") }));
+      var repoRoot = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+      while (!Directory.Exists(Path.Combine(repoRoot.FullName, "stubs")))
+        repoRoot = repoRoot.Parent;
+      standIns.Add(Process.Start(new ProcessStartInfo(program, args) { UseShellExecute = false, WorkingDirectory = Path.Combine(repoRoot.FullName, "stubs") }));
       for (int i = 0; i < 100; i++, Thread.Sleep(100))
         try
         {

@@ -171,7 +171,7 @@ namespace Cyronex.ReportBuilder.Utils
         private string TranslateNonMatchingRange(string part1, string part2)
         {
             string result = string.Empty;
-            string someInt;
+            string digitPattern;
             int n = part1.Length;
             int actualNum = 0;
             int otherNum = 0;
@@ -195,12 +195,12 @@ namespace Cyronex.ReportBuilder.Utils
                     if (actualNum != 9)
                     {
                         if (actualNum == 8)
-                            someInt = "9";
+                            digitPattern = "9";
                         else
-                            someInt = string.Format("[{0}-9]", actualNum + 1);
+                            digitPattern = string.Format("[{0}-9]", actualNum + 1);
 
                         AddPipe(ref result);
-                        result = string.Format("{0}{1}{2}[0-9]{{{3}}}", result, part1.Substring(0, n - i - 1), someInt, i);
+                        result = string.Format("{0}{1}{2}[0-9]{{{3}}}", result, part1.Substring(0, n - i - 1), digitPattern, i);
                     }
                 }
             }
@@ -246,15 +246,15 @@ namespace Cyronex.ReportBuilder.Utils
                     {
                         if (actualNum == 1)
                         {
-                            someInt = "0";
+                            digitPattern = "0";
                         }
                         else
                         {
-                            someInt = string.Format("[0-{0}]", actualNum - 1);
+                            digitPattern = string.Format("[0-{0}]", actualNum - 1);
                         }
 
                         AddPipe(ref result);
-                        result = string.Format("{0}{1}{2}[0-9]{{{3}}}", result, part2.Substring(0, i + 1), someInt, n - (i + 1) - 1);
+                        result = string.Format("{0}{1}{2}[0-9]{{{3}}}", result, part2.Substring(0, i + 1), digitPattern, n - (i + 1) - 1);
                     }
                 }
             }

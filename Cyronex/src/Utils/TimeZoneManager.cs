@@ -56,9 +56,8 @@ public static class TimeZoneManager
     public static string GetCurrentTimezone()
     {
         // TimeZoneInfo.Local.Id is the Windows key, such as "Eastern Standard Time", not the
-        // display or standard name despite the variable's name. That is why it is compared against
-        // column 0.
-        string standardName = TimeZoneInfo.Local.Id;
+        // display or standard name. That is why it is compared against column 0.
+        string localZoneId = TimeZoneInfo.Local.Id;
         // Row order matters here. In the table each Windows id's "001" row comes first, so the
         // first match returns that territory's default name. For example, "Eastern Standard Time"
         // gives "America/New_York", not "America/Detroit", and "UTC" gives "Etc/GMT". Moving a
@@ -67,7 +66,7 @@ public static class TimeZoneManager
         {
             // The comparison is ordinal and case-sensitive, like the forward lookup. A local id
             // that differs only in case from a table entry is not found.
-            if (windows_timezones[i, 0] == standardName)
+            if (windows_timezones[i, 0] == localZoneId)
                 return windows_timezones[i, 2];
         }
 

@@ -260,59 +260,59 @@ namespace MXreport.Scheduler
         {
             Cyronex.Utils.Logger.Logger.Info("<<CRYPTO>> Encrypt Passwords");
             //databases
-            var xErrors = xDoc.Root.Element(TagConnections).Elements(TagItem);
+            var xConnections = xDoc.Root.Element(TagConnections).Elements(TagItem);
 
             // The query is lazy and is re-run at each step; replacing an element keeps its name,
             // so the count and indexes stay steady while the loop runs.
-            for (int i = 0; i < xErrors.Count(); i++)
+            for (int i = 0; i < xConnections.Count(); i++)
             {
-                var con = Types.MXConnection.FromXElement(xErrors.ElementAt(i));
+                var con = Types.MXConnection.FromXElement(xConnections.ElementAt(i));
                 //MX settings
                 con.MXPassword = Cyronex.Utils.CryptoUtils.EncryptAes(con.MXPassword);
                 //MySQL settings
                 con.MySqlPassword = Cyronex.Utils.CryptoUtils.EncryptAes(con.MySqlPassword);
 
-                xErrors.ElementAt(i).ReplaceWith(con.ToXElement());
+                xConnections.ElementAt(i).ReplaceWith(con.ToXElement());
             }
 
 
 
 
             //FtpServers
-            var xFtpErrors = xDoc.Root.Element(TagFtpServersList).Elements(TagFtpServerItem);
+            var xFtpServers = xDoc.Root.Element(TagFtpServersList).Elements(TagFtpServerItem);
 
-            for (int i = 0; i < xFtpErrors.Count(); i++)
+            for (int i = 0; i < xFtpServers.Count(); i++)
             {
-                var ftp = FtpServerSettings.FromXElement(xFtpErrors.ElementAt(i));
+                var ftp = FtpServerSettings.FromXElement(xFtpServers.ElementAt(i));
                 //Ftp settings
                 ftp.Password = Cyronex.Utils.CryptoUtils.EncryptAes(ftp.Password);
 
-                xFtpErrors.ElementAt(i).ReplaceWith(ftp.ToXElement(TagFtpServerItem));
+                xFtpServers.ElementAt(i).ReplaceWith(ftp.ToXElement(TagFtpServerItem));
             }
 
 
 
 
             //NetworkFolders
-            var xNetErrors = xDoc.Root.Element(TagNetworkFoldersList).Elements(TagNetworkFolderItem);
+            var xNetworkFolders = xDoc.Root.Element(TagNetworkFoldersList).Elements(TagNetworkFolderItem);
 
-            for (int i = 0; i < xNetErrors.Count(); i++)
+            for (int i = 0; i < xNetworkFolders.Count(); i++)
             {
-                var net = NetworkFolderSettings.FromXElement(xNetErrors.ElementAt(i));
+                var net = NetworkFolderSettings.FromXElement(xNetworkFolders.ElementAt(i));
                 //Network folder settings
                 net.Password = Cyronex.Utils.CryptoUtils.EncryptAes(net.Password);
 
-                xNetErrors.ElementAt(i).ReplaceWith(net.ToXElement(TagNetworkFolderItem));
+                xNetworkFolders.ElementAt(i).ReplaceWith(net.ToXElement(TagNetworkFolderItem));
             }
 
 
 
 
             //SMTP settings
-            var xSmtpErrors = xDoc.Root.Element(TagSmtp);
-            var smtp = SmtpSettings.FromXElement(xSmtpErrors);
+            var xSmtp = xDoc.Root.Element(TagSmtp);
+            var smtp = SmtpSettings.FromXElement(xSmtp);
             smtp.Password = Cyronex.Utils.CryptoUtils.EncryptAes(smtp.Password);
-            xSmtpErrors.ReplaceWith(smtp.ToXElement());
+            xSmtp.ReplaceWith(smtp.ToXElement());
 
             return xDoc;
         }
@@ -326,57 +326,57 @@ namespace MXreport.Scheduler
             Cyronex.Utils.Logger.Logger.Info("<<CRYPTO>> Decrypt Passwords");
 
             //databases
-            var xErrors = xDoc.Root.Element(TagConnections).Elements(TagItem);
+            var xConnections = xDoc.Root.Element(TagConnections).Elements(TagItem);
 
-            for (int i = 0; i < xErrors.Count(); i++)
+            for (int i = 0; i < xConnections.Count(); i++)
             {
-                var con = Types.MXConnection.FromXElement(xErrors.ElementAt(i));
+                var con = Types.MXConnection.FromXElement(xConnections.ElementAt(i));
                 //MX settings
                 con.MXPassword = Cyronex.Utils.CryptoUtils.DecryptAes(con.MXPassword);
                 //MySQL settings
                 con.MySqlPassword = Cyronex.Utils.CryptoUtils.DecryptAes(con.MySqlPassword);
 
-                xErrors.ElementAt(i).ReplaceWith(con.ToXElement());
+                xConnections.ElementAt(i).ReplaceWith(con.ToXElement());
             }
 
 
 
 
             //FtpServers
-            var xFtpErrors = xDoc.Root.Element(TagFtpServersList).Elements(TagFtpServerItem);
+            var xFtpServers = xDoc.Root.Element(TagFtpServersList).Elements(TagFtpServerItem);
 
-            for (int i = 0; i < xFtpErrors.Count(); i++)
+            for (int i = 0; i < xFtpServers.Count(); i++)
             {
-                var ftp = FtpServerSettings.FromXElement(xFtpErrors.ElementAt(i));
+                var ftp = FtpServerSettings.FromXElement(xFtpServers.ElementAt(i));
                 //Ftp settings
                 ftp.Password = Cyronex.Utils.CryptoUtils.DecryptAes(ftp.Password);
 
-                xFtpErrors.ElementAt(i).ReplaceWith(ftp.ToXElement(TagFtpServerItem));
+                xFtpServers.ElementAt(i).ReplaceWith(ftp.ToXElement(TagFtpServerItem));
             }
 
 
 
 
             //NetworkFolders
-            var xNetErrors = xDoc.Root.Element(TagNetworkFoldersList).Elements(TagNetworkFolderItem);
+            var xNetworkFolders = xDoc.Root.Element(TagNetworkFoldersList).Elements(TagNetworkFolderItem);
 
-            for (int i = 0; i < xNetErrors.Count(); i++)
+            for (int i = 0; i < xNetworkFolders.Count(); i++)
             {
-                var net = NetworkFolderSettings.FromXElement(xNetErrors.ElementAt(i));
+                var net = NetworkFolderSettings.FromXElement(xNetworkFolders.ElementAt(i));
                 //Network folder settings
                 net.Password = Cyronex.Utils.CryptoUtils.DecryptAes(net.Password);
 
-                xNetErrors.ElementAt(i).ReplaceWith(net.ToXElement(TagNetworkFolderItem));
+                xNetworkFolders.ElementAt(i).ReplaceWith(net.ToXElement(TagNetworkFolderItem));
             }
 
 
 
 
             //SMTP settings
-            var xSmtpErrors = xDoc.Root.Element(TagSmtp);
-            var smtp = SmtpSettings.FromXElement(xSmtpErrors);
+            var xSmtp = xDoc.Root.Element(TagSmtp);
+            var smtp = SmtpSettings.FromXElement(xSmtp);
             smtp.Password = Cyronex.Utils.CryptoUtils.DecryptAes(smtp.Password);
-            xSmtpErrors.ReplaceWith(smtp.ToXElement());
+            xSmtp.ReplaceWith(smtp.ToXElement());
 
             return xDoc;
         }

@@ -67,12 +67,12 @@ namespace MXreport.Scheduler
         {
             // The default constructor also takes a fresh id, which is then replaced by the one in
             // the XML.
-            var j = new ServiceMessage();
+            var message = new ServiceMessage();
             var x = XElement.Parse(msg);
-            j.Command = XmlUtils.SafeElementEnum<ServiceCommand>(x, "command");
-            j.Text = XmlUtils.SafeElement(x, "text");
-            j.id = (int)XmlUtils.SafeElementInt64(x, "id");
-            return j;
+            message.Command = XmlUtils.SafeElementEnum<ServiceCommand>(x, "command");
+            message.Text = XmlUtils.SafeElement(x, "text");
+            message.id = (int)XmlUtils.SafeElementInt64(x, "id");
+            return message;
         }
 
         public string ToXmlString()

@@ -172,10 +172,10 @@ namespace MXreport.ReportEngines
                 if (idxMax == -1)
                     break;
 
-                const double SIGNIFICAN_DELTA = 0.45F;    // never remove bulk clumn width more than 50% at a time
+                const double SIGNIFICANT_DELTA = 0.45F;    // never remove bulk clumn width more than 50% at a time
                 double oldWidth = columnWidths[idxMax];
 
-                double delta = oldWidth * SIGNIFICAN_DELTA;
+                double delta = oldWidth * SIGNIFICANT_DELTA;
                 columnWidths[idxMax] -= Math.Min(delta, getTableWidth(columnWidths, columnCount) - pageWidth + 0.01F);
             }
         }

@@ -206,7 +206,7 @@ namespace MXreport.TemplateElements
 
 				// Values[0] must name a RelativeDate member exactly as it is spelled, or
 				// Enum.Parse throws.
-				switch( (RelativeDate)Enum.Parse( typeof( RelativeDate ), ((string)this.Values[ 0 ]) ) )
+				switch( (RelativeDate)Enum.Parse( typeof( RelativeDate ), this.Values[ 0 ] ) )
 					{
 					case RelativeDate.Today:
 						return _today.ToShortDateString();
@@ -224,25 +224,25 @@ namespace MXreport.TemplateElements
 						// Saturday; otherwise on a Sunday seven days are taken back, to today.
 						// For a Wednesday the 10th, the range is Mon 8th to Sun 14th, or
 						// Sun 7th to Sat 13th.
-						DateTime weekEnd_du = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
+						DateTime thisWeekEnd = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
 						if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
-							weekEnd_du = weekEnd_du.AddDays(-1);
+							thisWeekEnd = thisWeekEnd.AddDays(-1);
 						else if( _today.DayOfWeek == DayOfWeek.Sunday )
-							weekEnd_du = weekEnd_du.AddDays(-7);
-						DateTime weekStart_du = weekEnd_du.AddDays(-6);
-						return weekStart_du.ToShortDateString() + " - " + weekEnd_du.ToShortDateString();
+							thisWeekEnd = thisWeekEnd.AddDays(-7);
+						DateTime thisWeekStart = thisWeekEnd.AddDays(-6);
+						return thisWeekStart.ToShortDateString() + " - " + thisWeekEnd.ToShortDateString();
 					case RelativeDate.LastWeek:
 						// Subtracting DayOfWeek gives the last Sunday before today, or today
 						// itself if today is Sunday, when seven days are taken back unless the
 						// week starts on Sunday. For Wednesday the 10th this gives Mon 1st to
 						// Sun 7th.
-						DateTime weekEnd_Lastdu = _today.AddDays( -( (int)_today.DayOfWeek ) );
+						DateTime lastWeekEnd = _today.AddDays( -( (int)_today.DayOfWeek ) );
 						if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
-							weekEnd_Lastdu = weekEnd_Lastdu.AddDays(-1);
+							lastWeekEnd = lastWeekEnd.AddDays(-1);
 						else if( _today.DayOfWeek == DayOfWeek.Sunday )
-							weekEnd_Lastdu = weekEnd_Lastdu.AddDays(-7);
-						DateTime weekStart_Lastdu = weekEnd_Lastdu.AddDays(-6);
-						return weekStart_Lastdu.ToShortDateString() + " - " + weekEnd_Lastdu.ToShortDateString();
+							lastWeekEnd = lastWeekEnd.AddDays(-7);
+						DateTime lastWeekStart = lastWeekEnd.AddDays(-6);
+						return lastWeekStart.ToShortDateString() + " - " + lastWeekEnd.ToShortDateString();
 					case RelativeDate.ThisMonth:
 						return System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName( _today.Month );
 					case RelativeDate.LastMonth:
@@ -272,7 +272,7 @@ namespace MXreport.TemplateElements
 			{
 			for( int i = 0; i < this.Values.Count; i++ )
 				{
-				string value = EditorAbstractFactory.FormatValueForSql( ((string)this.Values[ i ]).ToAsciiUtf8(), Operator.Editor );
+				string value = EditorAbstractFactory.FormatValueForSql( this.Values[ i ].ToAsciiUtf8(), Operator.Editor );
 				s = s.Replace( String.Format( "#value{0}#", i + 1 ), value );
 				if( i == 0 )
 					{
@@ -291,7 +291,7 @@ namespace MXreport.TemplateElements
 			{
 			string s = String.Empty;
 			
-			RelativeDate relDate = ( RelativeDate ) Enum.Parse( typeof( RelativeDate ), ( string ) this.Values[ 0 ] );
+			RelativeDate relDate = ( RelativeDate ) Enum.Parse( typeof( RelativeDate ), this.Values[ 0 ] );
 			DateTime _today = DateTimeUtils.Today(GD.Instance.AppSettings.TimeZoneWin);
             Logger.Trace(String.Format("TimeZone: '{0}' {1}", GD.Instance.AppSettings.TimeZone,
                 GD.Instance.AppSettings.TimeZoneWin.ToString()));
@@ -319,15 +319,15 @@ namespace MXreport.TemplateElements
 						_today.AddDays(-7).ToString("yyyy-MM-dd"), _today.AddDays(-1).ToString("yyyy-MM-dd") );
 					break;
 				case RelativeDate.ThisWeek:
-					DateTime weekEnd_du = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
+					DateTime thisWeekEnd = _today.AddDays( 7 - ( (int)_today.DayOfWeek ) );
 					if( (int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek == 0 )
-						weekEnd_du = weekEnd_du.AddDays( -1 );
+						thisWeekEnd = thisWeekEnd.AddDays( -1 );
 					else if( _today.DayOfWeek == DayOfWeek.Sunday )
-						weekEnd_du = weekEnd_du.AddDays( -7 );
-					DateTime weekStart_du = weekEnd_du.AddDays( -6 );
+						thisWeekEnd = thisWeekEnd.AddDays( -7 );
+					DateTime thisWeekStart = thisWeekEnd.AddDays( -6 );
 					
 					s += String.Format( "Date(#field#) BETWEEN '{0}' AND '{1}'",
-						weekStart_du.ToString("yyyy-MM-dd"), weekEnd_du.ToString("yyyy-MM-dd") );
+						thisWeekStart.ToString("yyyy-MM-dd"), thisWeekEnd.ToString("yyyy-MM-dd") );
 					break;
 				case RelativeDate.LastWeek:
 					DateTime weekEnd = _today.AddDays( -( (int)_today.DayOfWeek ) );
@@ -442,7 +442,7 @@ namespace MXreport.TemplateElements
 			beginDate = System.DateTime.MinValue;
 			endDate = System.DateTime.MaxValue;
 
-			switch( ( RelativeDate ) Enum.Parse( typeof( RelativeDate ), ( string ) this.Values[ 0 ] ) )
+			switch( ( RelativeDate ) Enum.Parse( typeof( RelativeDate ), this.Values[ 0 ] ) )
 				{
 				case RelativeDate.Today:
 					beginDate = _today;
@@ -517,7 +517,7 @@ namespace MXreport.TemplateElements
         {
             string s = String.Empty;
 
-            RelativeDate relDate = (RelativeDate)Enum.Parse(typeof(RelativeDate), (string)this.Values[0]);
+            RelativeDate relDate = (RelativeDate)Enum.Parse(typeof(RelativeDate), this.Values[0]);
             ElementTypeOperator equals = operators.FindByName("equals", true);
             ElementTypeOperator between = operators.FindByName("between", true);
             DateTime	beginDate, endDate;

@@ -305,14 +305,14 @@ namespace MXreport.ValueEditors
       if (alist != null && alist.Lock())
       {
         Cyronex.Utils.Logger.Logger.Info("Start background Sql execution: " + alist.Sql);
-        var asd = new Cyronex.Utils.DbUtils.DbStringsReader(alist.Sql, Clause.Element.Schema.MxConnection.GetMySqlConnectionString(false, false), Clause.Element);
+        var auxListReader = new Cyronex.Utils.DbUtils.DbStringsReader(alist.Sql, Clause.Element.Schema.MxConnection.GetMySqlConnectionString(false, false), Clause.Element);
         // Adds the subscribers present now. Handlers attached to OnCompleteAuxDataExecuting later
         // are not called for this load, and if none are attached nothing is added.
-        asd.RunWorkerCompleted += this.OnCompleteAuxDataExecuting;
+        auxListReader.RunWorkerCompleted += this.OnCompleteAuxDataExecuting;
         // Start is signalled before the worker runs, so listeners see it before completion.
         if (OnStartAuxDataExecuting != null)
           OnStartAuxDataExecuting(this, EventArgs.Empty);
-        asd.RunWorkerAsync();
+        auxListReader.RunWorkerAsync();
       }
     }
 

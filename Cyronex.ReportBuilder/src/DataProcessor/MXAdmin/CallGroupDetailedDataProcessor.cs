@@ -48,8 +48,8 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
 
     private void ProcessTable(DataTable table)
     {
-      DataTable outputTable = table.Clone();
-      DataTable outputTable2 = table.Clone();
+      DataTable masterRows = table.Clone();
+      DataTable directionRows = table.Clone();
 
       // Only rows with IsMaster = 1 seed the output; IsMaster, IsInbound and IsOutbound must be
       // 64-bit integers or Field throws.
@@ -68,7 +68,7 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
           row.SetField<string>("ACDNameExt", row.Field<string>("ACDNameExt2"));
           row.SetField<string>("AgentName", row.Field<string>("AgentName2"));
           // create the first row for the billable callID table for when it's a inbound call it shows the number as the Calling Number.
-          outputTable.ImportRow(row);
+          masterRows.ImportRow(row);
         }
 
         if (isOut)
@@ -77,40 +77,40 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
           row.SetField<string>("User", row.Field<string>("User1"));
           row.SetField<string>("AgentName", row.Field<string>("AgentName1"));
           //Here we create the second row for when it's an outbound call, show the first entry table for when it's a outbound call it shows the number as the Called Number.
-          outputTable.ImportRow(row);
+          masterRows.ImportRow(row);
         }
       }
       // Every row with the same NotableCallID is matched against each master copy; its calling
       // number marks it inbound and its called number marks it outbound.
-      foreach (DataRow iRow in outputTable.Rows)
+      foreach (DataRow masterRow in masterRows.Rows)
       {
-        foreach (DataRow cRow in table.Rows)
+        foreach (DataRow legRow in table.Rows)
         {
-          if (cRow.Field<Int64>("NotableCallID") == iRow.Field<Int64>("NotableCallID"))
+          if (legRow.Field<Int64>("NotableCallID") == masterRow.Field<Int64>("NotableCallID"))
           {
-            if (cRow.Field<string>("CallingPartyNo") == iRow.Field<string>("Number"))
+            if (legRow.Field<string>("CallingPartyNo") == masterRow.Field<string>("Number"))
             {
-              cRow.SetField<string>("direction", "Inbound");
+              legRow.SetField<string>("direction", "Inbound");
               // InternalCallID joins the billable call id, the matched number and the direction;
               // for example 42, 5551 and Inbound give 425551Inbound.
-              cRow.SetField<string>("InternalCallID", cRow.Field<Int64>("BillableCallID").ToString() + cRow.Field<string>("CallingPartyNo") + "Inbound");
-              cRow.SetField<string>("Number", cRow.Field<string>("CallingPartyNo"));
-              cRow.SetField<string>("User", cRow.Field<string>("User2"));
+              legRow.SetField<string>("InternalCallID", legRow.Field<Int64>("BillableCallID").ToString() + legRow.Field<string>("CallingPartyNo") + "Inbound");
+              legRow.SetField<string>("Number", legRow.Field<string>("CallingPartyNo"));
+              legRow.SetField<string>("User", legRow.Field<string>("User2"));
               // ACDNameExt and AgentName come from the master copy, not from the matched row.
-              cRow.SetField<string>("ACDNameExt", iRow.Field<string>("ACDNameExt2"));
-              cRow.SetField<string>("AgentName", iRow.Field<string>("AgentName2"));
+              legRow.SetField<string>("ACDNameExt", masterRow.Field<string>("ACDNameExt2"));
+              legRow.SetField<string>("AgentName", masterRow.Field<string>("AgentName2"));
               // A row can be imported more than once, once per matching master copy and direction.
-              outputTable2.ImportRow(cRow);
+              directionRows.ImportRow(legRow);
             }
-            if (cRow.Field<string>("CalledPartyNo") == iRow.Field<string>("Number"))
+            if (legRow.Field<string>("CalledPartyNo") == masterRow.Field<string>("Number"))
             {
-              cRow.SetField<string>("direction", "Outbound");
-              cRow.SetField<string>("InternalCallID", cRow.Field<Int64>("BillableCallID").ToString() + cRow.Field<string>("CalledPartyNo") + "Outbound");
-              cRow.SetField<string>("Number", cRow.Field<string>("CalledPartyNo"));
-              cRow.SetField<string>("User", cRow.Field<string>("User1"));
-              cRow.SetField<string>("ACDNameExt", iRow.Field<string>("ACDNameExt1"));
-              cRow.SetField<string>("AgentName", iRow.Field<string>("AgentName1"));
-              outputTable2.ImportRow(cRow);
+              legRow.SetField<string>("direction", "Outbound");
+              legRow.SetField<string>("InternalCallID", legRow.Field<Int64>("BillableCallID").ToString() + legRow.Field<string>("CalledPartyNo") + "Outbound");
+              legRow.SetField<string>("Number", legRow.Field<string>("CalledPartyNo"));
+              legRow.SetField<string>("User", legRow.Field<string>("User1"));
+              legRow.SetField<string>("ACDNameExt", masterRow.Field<string>("ACDNameExt1"));
+              legRow.SetField<string>("AgentName", masterRow.Field<string>("AgentName1"));
+              directionRows.ImportRow(legRow);
             }
 
           }
@@ -118,7 +118,7 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
       }
       // The source table is replaced by the direction rows, so rows matching no master number drop
       // out of the report.
-      SqlUtils.CopyDataTable(outputTable2, table);
+      SqlUtils.CopyDataTable(directionRows, table);
       SqlUtils.SaveTableForDebug(table, "table1", "");
     }
   }

@@ -29,13 +29,13 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
     /// </summary>
     public CallGroupPerformanceDetailedDataProcessor(ParameterCollection parameters)
     {
-      var rdsp = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
-      startDate = rdsp.StartDate.Date;
-      endDate = rdsp.EndDate.Date;
+      var paramDateSpan = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
+      startDate = paramDateSpan.StartDate.Date;
+      endDate = paramDateSpan.EndDate.Date;
 
-      var rtsp = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
-      startTime = new TimeSpan(rtsp.StartTime.Hour, rtsp.StartTime.Minute, rtsp.StartTime.Second);
-      endTime = new TimeSpan(rtsp.EndTime.Hour, rtsp.EndTime.Minute, rtsp.EndTime.Second);
+      var paramTimeSpan = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
+      startTime = new TimeSpan(paramTimeSpan.StartTime.Hour, paramTimeSpan.StartTime.Minute, paramTimeSpan.StartTime.Second);
+      endTime = new TimeSpan(paramTimeSpan.EndTime.Hour, paramTimeSpan.EndTime.Minute, paramTimeSpan.EndTime.Second);
     }
 
     /// <summary>
@@ -86,10 +86,10 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
             duration = new TimeSpan(24, 0, 0);
           }
 
-          long dt = (long)row["StatType"];
+          long statType = (long)row["StatType"];
           // Each slice adds its duration to one column only, picked by StatType 1 to 4; any other
           // type adds nothing.
-          switch (dt)
+          switch (statType)
           {
             case 1: row["AnsweredDuration"] = duration.TotalSeconds; break;
             case 2: row["HoldTimeSecs"] = duration.TotalSeconds; break;

@@ -25,13 +25,13 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
 
     public PresenceByGroupDataProcessor(ParameterCollection parameters)
     {
-      var rdsp = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
-      startDate = rdsp.StartDate.Date;
-      endDate = rdsp.EndDate.Date;
+      var paramDateSpan = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
+      startDate = paramDateSpan.StartDate.Date;
+      endDate = paramDateSpan.EndDate.Date;
 
-      var rtsp = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
-      startTime = new TimeSpan(rtsp.StartTime.Hour, rtsp.StartTime.Minute, rtsp.StartTime.Second);
-      endTime = new TimeSpan(rtsp.EndTime.Hour, rtsp.EndTime.Minute, rtsp.EndTime.Second);
+      var paramTimeSpan = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
+      startTime = new TimeSpan(paramTimeSpan.StartTime.Hour, paramTimeSpan.StartTime.Minute, paramTimeSpan.StartTime.Second);
+      endTime = new TimeSpan(paramTimeSpan.EndTime.Hour, paramTimeSpan.EndTime.Minute, paramTimeSpan.EndTime.Second);
     }
 
     public virtual bool Process(DataSet dataSet)
@@ -78,10 +78,10 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
             duration = new TimeSpan(24, 0, 0);
           }
 
-          long dt = (long)row["StatType"];
+          long statType = (long)row["StatType"];
           // StatType 1, 2, 8 and 9 fill the available, not-available, wrap-up and active columns;
           // any other type adds nothing.
-          switch (dt)
+          switch (statType)
           {         
             case 1: row["AvailableDuration"] = duration.TotalSeconds; break;
             case 2: row["NotAvailableDuration"] = duration.TotalSeconds; break;

@@ -26,13 +26,13 @@ namespace Cyronex.ReportBuilder.DataProcessor.MXAdmin
 
     public PresenceByGroupDtlDataProcessor(ParameterCollection parameters)
     {
-      var rdsp = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
-      startDate = rdsp.StartDate.Date;
-      endDate = rdsp.EndDate.Date;
+      var paramDateSpan = (DateSpanParameter)parameters.Parameters["ReportDateSpan"];
+      startDate = paramDateSpan.StartDate.Date;
+      endDate = paramDateSpan.EndDate.Date;
 
-      var rtsp = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
-      startTime = new TimeSpan(rtsp.StartTime.Hour, rtsp.StartTime.Minute, rtsp.StartTime.Second);
-      endTime = new TimeSpan(rtsp.EndTime.Hour, rtsp.EndTime.Minute, rtsp.EndTime.Second);
+      var paramTimeSpan = (TimeSpanParameter)parameters.Parameters["ReportTimeSpan"];
+      startTime = new TimeSpan(paramTimeSpan.StartTime.Hour, paramTimeSpan.StartTime.Minute, paramTimeSpan.StartTime.Second);
+      endTime = new TimeSpan(paramTimeSpan.EndTime.Hour, paramTimeSpan.EndTime.Minute, paramTimeSpan.EndTime.Second);
     }
 
     public virtual bool Process(DataSet dataSet)

@@ -333,7 +333,7 @@ namespace MXreport.ReportEngines.CDR
             UpdateSessionNum(detail);
 
             // Writes SYS_MASTER_ID into detail rows, so detail must already be in its final order.
-            SmartTable masterTable = CreateMaserTable(detail);
+            SmartTable masterTable = CreateMasterTable(detail);
             FormatFields(Template, masterTable, false, true);
 
             SaveTableForDebug(masterTable, "cdr-0-master", null, true);
@@ -847,7 +847,7 @@ namespace MXreport.ReportEngines.CDR
         /// Builds the master table in one pass over the sorted detail rows, keeping a stack of open
         /// groups. Row 0 is always the grand total.
         /// </summary>
-        private SmartTable CreateMaserTable(SmartTable details)
+        private SmartTable CreateMasterTable(SmartTable details)
         {
             Logger.Log();
 

@@ -48,19 +48,19 @@ namespace MXreport.ReportEngines.CDR {
 			defaultDraw = false;
 			using (Font font = new Font(context.Font, FontStyle.Bold)) {
 				context.Graphics.FillRectangle(Brushes.White, context.Bounds);
-				var w0 = (int)context.Graphics.MeasureString(groupTitle, font).Width;
-				var w1 = (int)context.Graphics.MeasureString(groupValue, font).Width;
+				var titleWidth = (int)context.Graphics.MeasureString(groupTitle, font).Width;
+				var valueWidth = (int)context.Graphics.MeasureString(groupValue, font).Width;
 				// The separator starts 10 pixels past the title and value text and runs at
 				// mid-height to the right edge.
 				context.Graphics.DrawLine(Pens.DarkGray,
-					context.Bounds.Left + w0 + w1 + 10,
+					context.Bounds.Left + titleWidth + valueWidth + 10,
 					context.Bounds.Top + context.Bounds.Height / 2,
 					context.Bounds.Right,
 					context.Bounds.Top + context.Bounds.Height / 2
 				);
 				context.Graphics.DrawString(groupTitle, font, Brushes.Gray, context.Bounds.X + 2, context.Bounds.Y + 2);
 				// The value is drawn right after the title, offset by the measured title width.
-				context.Graphics.DrawString(groupValue, font, Brushes.DarkBlue, context.Bounds.X + 2 + w0, context.Bounds.Y + 2);
+				context.Graphics.DrawString(groupValue, font, Brushes.DarkBlue, context.Bounds.X + 2 + titleWidth, context.Bounds.Y + 2);
 			}
 		}
 

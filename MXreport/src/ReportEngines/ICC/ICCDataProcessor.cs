@@ -601,15 +601,15 @@ namespace MXreport.ReportEngines.ICC
                 }
             }
 
-            int i1 = 0, i2 = 0;
+            int destIndex = 0, srcIndex = 0;
 
 
             while (true)
             {
-                // This is a merge over two sorted tables: unmatched destination rows advance i1,
-                // and each matched source row is added and advances i2.
-                var destRow = dstTable.Rows[i1];
-                SmartRow sourceRow = srcTable.Rows[i2];
+                // This is a merge over two sorted tables: unmatched destination rows advance destIndex,
+                // and each matched source row is added and advances srcIndex.
+                var destRow = dstTable.Rows[destIndex];
+                SmartRow sourceRow = srcTable.Rows[srcIndex];
 
                 bool rowsEqual = true;
 
@@ -625,9 +625,9 @@ namespace MXreport.ReportEngines.ICC
                 {
                     // When no destination row is left the remaining source rows are dropped
                     // without error.
-                    if (i1 < dstTable.Rows.Count - 1)
+                    if (destIndex < dstTable.Rows.Count - 1)
                     {
-                        i1++;
+                        destIndex++;
                     }
                     else
                     {
@@ -671,9 +671,9 @@ namespace MXreport.ReportEngines.ICC
                 }                
 
                 // iterate source tables
-                if (i2 < srcTable.Rows.Count - 1)
+                if (srcIndex < srcTable.Rows.Count - 1)
                 {
-                    i2++;
+                    srcIndex++;
                 }
                 else
                 {

@@ -381,32 +381,32 @@ namespace MXreport.ReportEngines.ICC
 
     private void Table_ManualBuild(object sender, EventArgs e)
     {
-      DataSourceBase dsDrill = Report.GetDataSource("icc"); // Main datasource
+      DataSourceBase iccSource = Report.GetDataSource("icc"); // Main datasource
 
-      dsDrill.Init();
+      iccSource.Init();
 
-      TableObject TabObj = sender as TableObject;
+      TableObject tableObject = sender as TableObject;
 
       // print header
       for (int i = 0; i < GetHeaderRowCount(); i++)
         FastReportHelper.PrintRow(string.Format("HeaderRow{0}", i));
 
       // print data
-      while ( dsDrill.HasMoreRows )
+      while ( iccSource.HasMoreRows )
       {
         // Deleted DataRows are skipped. Next() is still called so the loop always advances.
-        if ( (dsDrill.CurrentRow as System.Data.DataRow).RowState != System.Data.DataRowState.Deleted )
+        if ( (iccSource.CurrentRow as System.Data.DataRow).RowState != System.Data.DataRowState.Deleted )
         {
           // The cast assumes SYS_LEVEL is stored as long. Another integer type throws
           // InvalidCastException.
-          long Level = (long)(dsDrill.CurrentRow as System.Data.DataRow)["SYS_LEVEL"];
+          long Level = (long)(iccSource.CurrentRow as System.Data.DataRow)["SYS_LEVEL"];
           FastReportHelper.PrintRow(string.Format("DataRow{0}", Level));
         }
-        dsDrill.Next();
+        iccSource.Next();
       }
       // A page break after the table lets the chart section start separately.
-      TabObj.PageBreak();
-      TabObj.ResultTable.AfterCalcBounds += ResultTable_AfterCalcBounds;
+      tableObject.PageBreak();
+      tableObject.ResultTable.AfterCalcBounds += ResultTable_AfterCalcBounds;
     }
 
     //**************************************************************************

@@ -747,12 +747,11 @@ namespace MXreport.Scheduler.Forms
             // Report Configurations. Re-create from serialized.
             Schema schema = Schema.GetOrCreate(dest.Connection, 0);
             dest.Reports.Clear();
-            foreach (var x in Task.Reports)
+            foreach (var report in Task.Reports)
             {
                 // Round-trips each config through XML so dest gets its own ReportConfig instances,
                 // rebuilt against the chosen connection's auxiliary lists and time zone.
-                var xx = ReportConfig.FromXElement(x.ToXElement(), GD.Instance.AppSettings.TimeZoneWin,  schema.AuxiliaryLists);
-                dest.Reports.Add(xx);
+                dest.Reports.Add(ReportConfig.FromXElement(report.ToXElement(), GD.Instance.AppSettings.TimeZoneWin,  schema.AuxiliaryLists));
             }
 
             dest.OutputFormats.Clear();
