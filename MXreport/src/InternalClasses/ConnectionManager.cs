@@ -253,10 +253,10 @@ namespace MXreport.InternalClasses
 		{
 			Logger.Log();
 
-			string cs = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
-			string css = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
+			string loggedConnectionString = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
+			string connectionString = MxConnection.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
 
-			Logger.Info(string.Format("Connecting to database ({0}): {1}", MxConnection.DestinationType, cs));
+			Logger.Info(string.Format("Connecting to database ({0}): {1}", MxConnection.DestinationType, loggedConnectionString));
 
 			MySqlConnection conn = null;
 
@@ -267,7 +267,7 @@ namespace MXreport.InternalClasses
 				try
 				{
 					Logger.Trace("Opening connection...");
-					conn = new MySqlConnection(css);
+					conn = new MySqlConnection(connectionString);
 					conn.Open();
 					Logger.Info("Success! MySql Server version: " + conn.ServerVersion);
 				}
@@ -297,10 +297,10 @@ namespace MXreport.InternalClasses
 		{
 			Logger.Log();
 
-			string cs = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: true);
-			string css = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: false);
+			string loggedConnectionString = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: true);
+			string connectionString = MxConnection.GetMySqlConnectionString(getDirectMXConnection: true, suppressPassword: false);
 
-			Logger.Info(string.Format("Connecting to database (MX): {0}", cs));
+			Logger.Info(string.Format("Connecting to database (MX): {0}", loggedConnectionString));
 
 			MySqlConnection conn = null;
 
@@ -308,7 +308,7 @@ namespace MXreport.InternalClasses
 
 			try
 			{
-				conn = new MySqlConnection(css);
+				conn = new MySqlConnection(connectionString);
 				try
 				{
 					conn.Open();
@@ -342,10 +342,10 @@ namespace MXreport.InternalClasses
 
 			Logger.Info("Connection: " + mxConn.ToStringExt());
 
-			string cs = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
-			string css = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
+			string loggedConnectionString = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: true);
+			string connectionString = mxConn.GetMySqlConnectionString(getDirectMXConnection: false, suppressPassword: false);
 
-			Logger.Info(string.Format("Connecting to database ({0}): {1}", mxConn.DestinationType, cs));
+			Logger.Info(string.Format("Connecting to database ({0}): {1}", mxConn.DestinationType, loggedConnectionString));
 
 			MySqlConnection conn = null;
 
@@ -353,7 +353,7 @@ namespace MXreport.InternalClasses
 
 			try
 			{
-				conn = new MySqlConnection(css);
+				conn = new MySqlConnection(connectionString);
 				try
 				{
 					conn.Open();
