@@ -132,7 +132,7 @@ namespace MXreport.ReportEngines
             {
                 // Bounds are inclusive to the second, so one second is added per interval: 0 to
                 // 20,000,000 ticks counts as 3 seconds, not 2.
-                totalLengthInSeconds += ((interval.end - interval.start) / 10000000) + 1;
+                totalLengthInSeconds += ((interval.end - interval.start) / Constants.TicksInSecond) + 1;
             }
             return totalLengthInSeconds;
         }
