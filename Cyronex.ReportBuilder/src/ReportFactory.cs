@@ -263,9 +263,8 @@ namespace Cyronex.ReportBuilder
         {
             foreach (object obj in report.AllObjects)
             {
-                if (obj is DataBand)
+                if (obj is DataBand band)
                 {
-                    DataBand band = (DataBand)obj;
                     if (bandToTableDict.ContainsKey(band.Name))
                     {
                         band.DataSource = report.GetDataSource(bandToTableDict[band.Name]);
@@ -285,8 +284,7 @@ namespace Cyronex.ReportBuilder
         {
             ReportDefinition rd = ReportDefinition.Create(path, cdrDbVersion);
             SqlDataFactory df = new SqlDataFactory(dataProvider);
-            DataSet data = df.CreateDataSet(rd.DataSet, parameters);
-            return data;
+            return df.CreateDataSet(rd.DataSet, parameters);
         }
 
         private void SetCdrDbVersion()

@@ -1724,8 +1724,7 @@ namespace MXreport
 				if (cc.Values == null) { cc.Values = new ValueList(cc); }
 				// All session ids go in as a single comma-joined value for oneOf. Ids 17 and 42
 				// become "17,42".
-				string spec_str = string.Join(",", refs.Select(id => id.ToString()).ToArray());
-				cc.Values.Add(spec_str);
+				cc.Values.Add(string.Join(",", refs.Select(id => id.ToString()).ToArray()));
 
 				// The opened report is a separate editor over an unsaved template loaded from the
 				// file.

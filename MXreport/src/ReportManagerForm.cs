@@ -209,8 +209,7 @@ namespace MXreport
             {
                 try
                 {
-                    ReportTemplate tpl = ReportTemplate.CreateFromFile(SelectedNodeInfo.FullPath, GD.Instance.Schema);
-                    SelectedTemplate = tpl;
+                    SelectedTemplate = ReportTemplate.CreateFromFile(SelectedNodeInfo.FullPath, GD.Instance.Schema);
                 }
                 catch (Exception ex)
                 {

@@ -285,7 +285,7 @@ namespace MXreport.SchedulerService
             // CreateSubKey creates the key when it is absent. A missing value or a non-string
             // value reads as not paused.
             string val = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(PAUSE_KEY_PATH).GetValue(PAUSE_KEY_NAME) as string;
-            return val == "1" ? true : false;
+            return val == "1";
         }
 
         /// <summary>
@@ -457,12 +457,11 @@ namespace MXreport.SchedulerService
                 lock (server)
                 {
                     ServiceLogEntry entry = new ServiceLogEntry(message, severity);
-                    Logger.Info(entry.ToXmlString().ToString());
+                    Logger.Info(entry.ToXmlString());
                     ServiceMessage msg = new ServiceMessage(ServiceCommand.LogEntryAdded, entry.ToXmlString());
                     // Log entries go out with Id 0, not a request id.
                     msg.Id = 0;
-                    string data = msg.ToXmlString();
-                    server.SendMessage(data);
+                    server.SendMessage(msg.ToXmlString());
                     // The entry is buffered only after the send returns. If SendMessage throws,
                     // the entry is missing from GetLog replies.
                     log.Add(entry);

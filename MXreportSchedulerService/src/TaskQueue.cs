@@ -398,10 +398,9 @@ namespace MXreport.SchedulerService
             if (string.IsNullOrEmpty(connection.MXAddress))
                 throw new TaskExecutionException("MX address not set for");
 
-            string cmd = "";
-            cmd = string.Format("--mxaddress:{0} --user:\"{1}\" --password:\"{2}\"", connection.MXAddress, connection.MXUser, connection.MXPassword);
+            string cmd = string.Format("--mxaddress:{0} --user:\"{1}\" --password:\"{2}\"", connection.MXAddress, connection.MXUser, connection.MXPassword);
             // --use_secure is always added, whatever the connection settings.
-            cmd += string.Format(" --use_secure");
+            cmd += " --use_secure";
             if (connection.UseExternalArchive)
             {
                 cmd += string.Format(" --use_external --server:{0} --database:{1} --port:{2} --dbuser:{3} --dbpassword:{4}", connection.MySqlHost, connection.MySqlDb, connection.MySqlPort, connection.MySqlUser, connection.MySqlPassword);

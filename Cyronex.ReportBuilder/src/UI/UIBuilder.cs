@@ -74,9 +74,7 @@ namespace Cyronex.ReportBuilder.UI
       dlg.DockPanel = dock;
       dlg.FileName = filename;
 
-      DialogResult res = dlg.ShowDialog();
-
-      return res;
+      return dlg.ShowDialog();
     }
 
     public System.Windows.Forms.DialogResult EditReport(string filename, DockPanel dock, OnGetReportFactory getReportFactory)
@@ -103,10 +101,9 @@ namespace Cyronex.ReportBuilder.UI
       var res = dlg.ShowDialog();
       if (res == DialogResult.OK)
       {
-        ParameterCollection pc = dlg.GetParameters();
         // Merging keeps the parameters the dialog did not return, so saving writes the full set
         // back to the file.
-        parameters.Merge(pc);
+        parameters.Merge(dlg.GetParameters());
         reportFactory.SaveParametersToReport(filename, parameters);
 
         return DialogResult.OK;

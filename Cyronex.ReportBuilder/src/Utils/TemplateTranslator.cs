@@ -12,14 +12,11 @@ namespace Cyronex.ReportBuilder.Utils
             {
                 return string.Empty;
             }
-            string result = string.Empty;
-
             CheckSymbols(sInput);
             List<string> expTextList = sInput.ToUpper().Replace(" ", "").Split(',').ToList<string>();
             Expression e = new Expression();
             e.BuildExpression(expTextList);
-            result = e.Translate();
-            return result;
+            return e.Translate();
         }
 
         private static void CheckSymbols(string sInput)

@@ -46,7 +46,7 @@ namespace MXreport.Scheduler
         //--------------------------------------------------------------------------------------------------------------------
         public String OutputFormatsAsString()
         {
-            return String.Join(",", OutputFormats.Select(x => String.Format($"{x}")).ToArray());
+            return String.Join(",", OutputFormats.Select(x => x.ToString()).ToArray());
         }
         //--------------------------------------------------------------------------------------------------------------------
         public void OutputFormatsFromString(String commaSeparatedFormats)

@@ -144,7 +144,7 @@ namespace MXreport.Types
             {
                 mySqlConnectionStringBuilder.Server = UseExternalArchive ? MySqlHost : MXAddress;
                 mySqlConnectionStringBuilder.Database = UseExternalArchive ? MySqlDb : "cdrdb";
-                mySqlConnectionStringBuilder.Port = (uint)(UseExternalArchive ? MySqlPort : 3306);
+                mySqlConnectionStringBuilder.Port = UseExternalArchive ? MySqlPort : 3306;
                 mySqlConnectionStringBuilder.UserID = UseExternalArchive ? MySqlUser : MXUser;
                 mySqlConnectionStringBuilder.Password = UseExternalArchive ? MySqlPassword : MXPassword;
             }

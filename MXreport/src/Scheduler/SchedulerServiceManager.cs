@@ -417,8 +417,7 @@ namespace MXreport.Scheduler
                 ReportConfig rc = new ReportConfig(GD.Instance.ReportsDb.GetIdByPath(report), report);
                 if (rc.IsCustomReport)
                 {
-                    CustomReportParameter.ParameterCollection rcparams = GD.Instance.ConnectionManager.GetCustomReportFactory().ExtractParameters(rc.ReportPath);
-                    rc.CustomReportParameters = rcparams;
+                    rc.CustomReportParameters = GD.Instance.ConnectionManager.GetCustomReportFactory().ExtractParameters(rc.ReportPath);
                 }
 
                 reports.Add(rc);

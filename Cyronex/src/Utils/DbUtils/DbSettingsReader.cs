@@ -80,8 +80,7 @@ namespace Cyronex.Utils.DbUtils {
             if(!dr.IsDBNull(4))
               g2 = dr.GetString(4);
 
-            var op = new Calldata(calldatetime, callhour, duration, g1, g2);
-            Calls.Add(op);
+            Calls.Add(new Calldata(calldatetime, callhour, duration, g1, g2));
           }
         }
       }

@@ -645,7 +645,7 @@ namespace MXreport.ReportEngines.CDR
                 var v = callRow[Template.Chart.AggregateY.DecorateSummaryColumnName(Template.Chart.ColumnY.CallSummaryColumnAlias)];
                 // Durations are charted in seconds. Any other value type leaves YValue as DBNull.
                 if (v.GetType() == typeof(TimeSpan))
-                    r["YValue"] = (double)((TimeSpan)v).TotalSeconds;
+                    r["YValue"] = ((TimeSpan)v).TotalSeconds;
                 else if (v.GetType() == typeof(int))
                     r["YValue"] = (double)(int)v;
                 else if (v.GetType() == typeof(long))

@@ -297,8 +297,7 @@ namespace MXreport.Scheduler.Forms
                 {
                     // Parameters of custom reports are read from the report file once, when the
                     // report is added.
-                    var def = GD.Instance.ConnectionManager.GetCustomReportFactory().ExtractParameters(rConfig.ReportPath);
-                    rConfig.CustomReportParameters = def;
+                    rConfig.CustomReportParameters = GD.Instance.ConnectionManager.GetCustomReportFactory().ExtractParameters(rConfig.ReportPath);
                 }
                 Task.Reports.Add(rConfig);
             }

@@ -244,7 +244,7 @@ namespace MXreport.UI.ValueEditors
             text = text.ToLower();
             foreach (var o in r.ItemArray)
             {
-                if ((o is string) && (o as string).ToLower().Contains(text))
+                if (o is string s && s.ToLower().Contains(text))
                     return true;
             }
             return false;
@@ -332,8 +332,8 @@ namespace MXreport.UI.ValueEditors
 
         private void SelectAllItems(ListView listView)
         {
-            foreach (Object item in listView.Items)
-                (item as ListViewItem).Selected = true;
+            foreach (ListViewItem item in listView.Items)
+                item.Selected = true;
         }
 
         /// <summary>

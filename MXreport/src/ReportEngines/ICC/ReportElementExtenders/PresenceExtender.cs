@@ -131,8 +131,7 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
       // it.
       foreach (BasicPresence bp in ComposedOf)
       {
-        var inbp = (int)bp;
-        if (r.AsInt("SYS_PRESENCE") == inbp)
+        if (r.AsInt("SYS_PRESENCE") == (int)bp)
         {
           // Include in ComposedOf
           r[ComposedOf_Column] = r.AsInt("SYS_VALUE");
@@ -148,8 +147,7 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
       }
       foreach (BasicPresence bp in RelativeTo)
       {
-        var inbp = (int) bp;
-        if (r.AsInt("SYS_PRESENCE") == inbp)
+        if (r.AsInt("SYS_PRESENCE") == (int)bp)
         {
           r[RelativeTo_Column] = r.AsInt("SYS_VALUE");
           break;
