@@ -4,7 +4,7 @@
 -- own tables. Sample rows are written in UTC and dated "yesterday" (08:00-15:00 UTC), so that
 -- relative-date conditions such as Yesterday or Last7Days find them.
 -- Column names the code reads: MXreport/src/ReportEngines/Constants.cs (struct CDR),
--- MXreport/src/ReportEngines/CDR/CDRDataProcessor.cs; types: /work/shared/notes/db.md §5.
+-- MXreport/src/ReportEngines/CDR/CDRDataProcessor.cs.
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
 USE cdrdb;
 SET time_zone = '+00:00';

@@ -2,7 +2,7 @@
 -- agent log-ins to ACD groups, user presence states and agent activity in groups. The reports'
 -- SQL is in Cyronex.ReportBuilder/Reports/MXAdmin/*.frx; it also joins users, callgroups,
 -- groupmembers and cdr of schema-cdr.sql. Column types follow what the DataProcessors in
--- Cyronex.ReportBuilder/src/DataProcessor/MXAdmin/*.cs read (/work/shared/notes/db.md §5.4).
+-- Cyronex.ReportBuilder/src/DataProcessor/MXAdmin/*.cs read.
 -- Loaded by stubs/db/start.sh; drops and recreates only its own tables. Sample rows are in UTC,
 -- dated "yesterday".
 CREATE DATABASE IF NOT EXISTS cdrdb CHARACTER SET utf8mb4 COLLATE utf8mb4_general_ci;
