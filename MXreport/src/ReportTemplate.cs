@@ -126,9 +126,10 @@ namespace MXreport
         {
             get
             {
-                // Whenever default page settings are in effect, this getter overwrites the stored
-                // margins with 50 on every side, so values set beforehand are lost.
-                if (UseDefaultPageSettings || margins == null)
+                // Default page settings give 50 on every side and keep the stored margins.
+                if (UseDefaultPageSettings)
+                    return new Margins(50, 50, 50, 50);
+                if (margins == null)
                 {
                     margins = new Margins(50, 50, 50, 50);
                     return margins;
@@ -543,7 +544,7 @@ namespace MXreport
                 Chart.ToXElement(),
                 Conditions.ToXElement(),
                 PaperSizeXmlUtils.ToXElement(paperSize),
-                MarginsXmlUtils.ToXElement(Margins));
+                MarginsXmlUtils.ToXElement(margins));
         }
 
         public ReportTemplate Clone()

@@ -120,6 +120,16 @@ namespace MXreport.Tests
         Assert.Equal(1169, loaded.PaperSize.Height);
         loaded.SaveAs(b, false);
         Assert.True(XNode.DeepEquals(XDocument.Load(a), XDocument.Load(b)));
+
+        // Margins set under the default page settings are read and saved as they are, and come
+        // back when the defaults are turned off.
+        loaded.UseDefaultPageSettings = true;
+        loaded.Margins = new System.Drawing.Printing.Margins(10, 20, 30, 40);
+        Assert.Equal(50, loaded.Margins.Left);
+        loaded.SaveAs(b, false);
+        var kept = ReportTemplate.CreateFromFile(b, schema);
+        kept.UseDefaultPageSettings = false;
+        Assert.Equal(new System.Drawing.Printing.Margins(10, 20, 30, 40), kept.Margins);
       }
       finally
       {
