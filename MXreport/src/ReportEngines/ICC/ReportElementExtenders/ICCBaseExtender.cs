@@ -259,6 +259,9 @@ namespace MXreport.ReportEngines.ICC.ReportElementExtenders
         protected void SetSingleReference(SmartRow groupRow, SmartRow childRow, string colName, string refColName)
         {
             ExternalReferences groupRefs = GetExternalReferences(groupRow, refColName);
+            // Without a reference column, nothing is collected.
+            if (groupRefs == null) return;
+
             // Without SESSIONID the child is itself a group row, so its collected references are
             // copied; otherwise its own session is used, but only if it counted at least once.
             if (childRow.Table.Columns.IndexOf("SESSIONID") == -1)
